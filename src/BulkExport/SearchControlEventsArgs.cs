@@ -1,0 +1,23 @@
+using System;
+
+namespace MArcImportExport.BulkExport
+{
+        /// <summary>
+        /// Carries the action a search control raised to its event handlers.
+        /// </summary>
+        public class SearchControlEventsArgs : EventArgs
+    {
+
+        /// <summary>
+        /// Set only in the constructor, so handlers cannot change the action.
+        /// </summary>
+        private SearchControlAction action;
+        public SearchControlAction Action { get { return action; } }
+
+        public SearchControlEventsArgs(SearchControlAction action)
+            : base()
+        {
+                this.action = action;
+            } // end constructor SearchControlEventsArgs
+    } // end class SearchControlEventsArgs
+} // end namespace
