@@ -9,11 +9,11 @@ namespace MArcImportExport.BulkExport
     using System.Web;
     using System.Windows.Forms;
 
-    using GFI.Common.Win.Localization;
+    using LANDETRO.Common.Win.Localization;
 
     using MArcImportExport.Properties;
 
-    using MessageBox = GFI.Common.Win.Localization.MessageBox;
+    using MessageBox = LANDETRO.Common.Win.Localization.MessageBox;
 
     #endregion
 

@@ -112,7 +112,7 @@ namespace MArcImportExport.BulkExport
 
             if (uiControl.GetType() == typeof(string) && string.Equals(uiControl as string, "MessageBox"))
             {
-                GFI.Common.Win.Localization.MessageBox.Show(this, args[0].ToString(), args[1].ToString(), (MessageBoxButtons)args[2], (MessageBoxIcon)args[3]);
+                LANDETRO.Common.Win.Localization.MessageBox.Show(this, args[0].ToString(), args[1].ToString(), (MessageBoxButtons)args[2], (MessageBoxIcon)args[3]);
             }
         }
 
@@ -193,7 +193,7 @@ namespace MArcImportExport.BulkExport
                 messageArgs[3] = MessageBoxIcon.Hand;
                 Invoke2(updateUI, new object[] { element, messageArgs });
 
-                GFI.Common.Win.Localization.MessageBox.Show(this, string.Format("Error {0}", ex.Message), "Archiver Import/Export", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                LANDETRO.Common.Win.Localization.MessageBox.Show(this, string.Format("Error {0}", ex.Message), "Archiver Import/Export", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 

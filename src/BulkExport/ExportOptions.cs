@@ -6,7 +6,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using ExchPstExport;
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 using MArcImportExport.Properties;
 
 namespace MArcImportExport.BulkExport
@@ -312,7 +312,7 @@ namespace MArcImportExport.BulkExport
 
         private void Event_linkPSTDisabled_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            GFI.Common.Win.Localization.MessageBox.Show(this, Resources.Error_OutlookNotInstalled, Resources.Caption_ExchangeImportOptions, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            LANDETRO.Common.Win.Localization.MessageBox.Show(this, Resources.Error_OutlookNotInstalled, Resources.Caption_ExchangeImportOptions, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         /// <summary>

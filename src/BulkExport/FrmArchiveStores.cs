@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using MArcImportExport.MarcStore;
 
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 
 namespace MArcImportExport.BulkExport
 {
@@ -32,7 +32,7 @@ namespace MArcImportExport.BulkExport
         private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.Button btnCancel;
         private System.ComponentModel.BackgroundWorker bwLoad;
-        private GFI.Common.Win.Localization.LocalizationProvider localizationProvider1;
+        private LANDETRO.Common.Win.Localization.LocalizationProvider localizationProvider1;
 
         #endregion
 
@@ -235,7 +235,7 @@ namespace MArcImportExport.BulkExport
             this.btnOK = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
             this.bwLoad = new System.ComponentModel.BackgroundWorker();
-            this.localizationProvider1 = new GFI.Common.Win.Localization.LocalizationProvider(this.components);
+            this.localizationProvider1 = new LANDETRO.Common.Win.Localization.LocalizationProvider(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.dgvArchiveStores)).BeginInit();
             this.SuspendLayout();
             // 

@@ -13,7 +13,7 @@ using System.Runtime.Remoting;
 using System.DirectoryServices;
 using System.Xml.Serialization;
 
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 
 namespace MArcImportExport.BulkExport
 {
@@ -42,7 +42,7 @@ namespace MArcImportExport.BulkExport
         private System.Windows.Forms.Label m_lbDescription;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Button m_btnDetails;
-        private GFI.Common.Win.Localization.LocalizationProvider localizationProvider1;
+        private LANDETRO.Common.Win.Localization.LocalizationProvider localizationProvider1;
 
         #endregion
 
@@ -212,7 +212,7 @@ namespace MArcImportExport.BulkExport
             this.m_lbDescription = new System.Windows.Forms.Label();
             this.panel1 = new System.Windows.Forms.Panel();
             this.m_btnDetails = new System.Windows.Forms.Button();
-            this.localizationProvider1 = new GFI.Common.Win.Localization.LocalizationProvider(this.components);
+            this.localizationProvider1 = new LANDETRO.Common.Win.Localization.LocalizationProvider(this.components);
             this.panel3.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.panel1.SuspendLayout();

@@ -9,7 +9,7 @@ using MArcImportExport.MarcStore;
 using MArcImportExport;
 using MArcImportExport.BulkExport;
 
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 
 using System.Runtime.InteropServices;
 using System.Runtime.Remoting;
@@ -46,7 +46,7 @@ namespace MArcImportExport.BulkExport
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.WebBrowser webBrowser1;
-        private GFI.Common.Win.Localization.LocalizationProvider localizationProvider1;
+        private LANDETRO.Common.Win.Localization.LocalizationProvider localizationProvider1;
 
         #endregion
 
@@ -147,7 +147,7 @@ namespace MArcImportExport.BulkExport
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmMessage));
             this.webBrowser1 = new System.Windows.Forms.WebBrowser();
-            this.localizationProvider1 = new GFI.Common.Win.Localization.LocalizationProvider(this.components);
+            this.localizationProvider1 = new LANDETRO.Common.Win.Localization.LocalizationProvider(this.components);
             this.SuspendLayout();
             // 
             // webBrowser1

@@ -37,7 +37,7 @@ namespace MArcImportExport.BulkExport
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnOk = new System.Windows.Forms.Button();
             this.txtFilter = new System.Windows.Forms.TextBox();
-            this.localizationProvider1 = new GFI.Common.Win.Localization.LocalizationProvider(this.components);
+            this.localizationProvider1 = new LANDETRO.Common.Win.Localization.LocalizationProvider(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.dgvUsers)).BeginInit();
             this.SuspendLayout();
             // 
@@ -174,6 +174,6 @@ namespace MArcImportExport.BulkExport
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.Button btnOk;
         private System.Windows.Forms.TextBox txtFilter;
-        private GFI.Common.Win.Localization.LocalizationProvider localizationProvider1;
+        private LANDETRO.Common.Win.Localization.LocalizationProvider localizationProvider1;
     }
 }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 using MArcImportExport;
 using MArcImportExport.MarcSearch;
 using MArcImportExport.Properties;

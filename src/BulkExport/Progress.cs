@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Forms;
 using System.Diagnostics;
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 using System.IO;
-using MessageBox = GFI.Common.Win.Localization.MessageBox;
+using MessageBox = LANDETRO.Common.Win.Localization.MessageBox;
 
 namespace MArcImportExport.BulkExport
 {

@@ -3,6 +3,18 @@ using System;
 namespace MArcImportExport.BulkExport
 {
         /// <summary>
+        /// What a search control asks of the page that holds it.
+        /// </summary>
+        public enum SearchControlAction
+        {
+            Add,
+            Remove,
+            Change,
+            KeyDown,
+            Load
+        }
+
+        /// <summary>
         /// Carries the action a search control raised to its event handlers.
         /// </summary>
         public class SearchControlEventsArgs : EventArgs

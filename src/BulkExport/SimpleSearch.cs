@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Net;
 using System.Threading;
 using System.Windows.Forms;
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 using MArcImportExport.MarcSearch;
 
 namespace MArcImportExport.BulkExport
@@ -255,7 +255,7 @@ namespace MArcImportExport.BulkExport
             else
             {
                 Trace.WriteLine("One of the criteria is invalid or empty. Aborting search.",CATEGORY);
-                GFI.Common.Win.Localization.MessageBox.Show(this, Properties.Resources.Error_InvalidEmptySearchConditions, Properties.Resources.Caption_BET_AdvancedSearch, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                LANDETRO.Common.Win.Localization.MessageBox.Show(this, Properties.Resources.Error_InvalidEmptySearchConditions, Properties.Resources.Caption_BET_AdvancedSearch, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -403,7 +403,7 @@ namespace MArcImportExport.BulkExport
                         this.pageNavResults.Pages = 1;
                         if (e.Result != null && !string.IsNullOrEmpty(e.Result.ToString()))
                         {
-                            GFI.Common.Win.Localization.MessageBox.Show(this, e.Result.ToString(), Properties.Resources.FrmImportExport, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            LANDETRO.Common.Win.Localization.MessageBox.Show(this, e.Result.ToString(), Properties.Resources.FrmImportExport, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     }
                 }

@@ -261,8 +261,8 @@ namespace MArcImportExport.ExchangeImport
             if (pageNumber == 0)
             {
                 button1 = WizardButton.BackDisabled;
-                // Coming back to page 0, Next is enabled only when connectForm.Validate() passes.
-                if (connectForm.Validate())
+                // Coming back to page 0, Next is enabled only when the connection details validate.
+                if (connectForm.ValidateExchangeDetails())
                 {
                     button2 = WizardButton.NextEnabled;
                 }

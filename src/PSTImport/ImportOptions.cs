@@ -12,15 +12,6 @@ using System.Resources;
 using System.DirectoryServices.ActiveDirectory;
 using Microsoft.Win32;
 
-using _mailArchiver;
-
-using LANDETRO.Common.Localization;
-using LANDETRO.Common.LocalizedException;
-
-using MArc.Authentication;
-using MArc.Elements;
-
-using EXPIMPCSV;
 using System.DirectoryServices;
 
 using DirectoryServices = System.DirectoryServices;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using ExchPstExport;
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 
 namespace MArcImportExport.PSTImport
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 
 using ExchPstExport;
-using GFI.Common.Win.Localization;
+using LANDETRO.Common.Win.Localization;
 using System.Drawing;
 
 namespace MArcImportExport.PSTImport
@@ -274,7 +274,7 @@ namespace MArcImportExport.PSTImport
 
         private void lnkCalHelp_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            GFI.Common.Win.Localization.MessageBox.Show(this, Properties.Resources.Message_CalendarItemsPST, Properties.Resources.Message_ExportingCalendarItems, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            LANDETRO.Common.Win.Localization.MessageBox.Show(this, Properties.Resources.Message_CalendarItemsPST, Properties.Resources.Message_ExportingCalendarItems, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
     }
 }
