@@ -93,6 +93,7 @@ namespace MArcImportExport
             {
                 hostButtons[i].Location = new Point(ClientSize.Width - (3 - i) * 100 - (i == 2 ? 0 : 10), 10);
             }
+            CenterToScreen();
             wizardPanel.Controls.Add(newWizard);
             startPanel.Visible = false;
             wizardPanel.Visible = true;

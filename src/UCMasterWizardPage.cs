@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.IO;
 using System.Windows.Forms;
 
 namespace MArcImportExport
@@ -114,12 +115,16 @@ namespace MArcImportExport
         }
 
         /// <summary>
-        /// The import service's pickup folder, from the application setting of that name; empty when
-        /// none is set.
+        /// The import service's pickup folder, from the application setting of that name (a
+        /// relative path is taken from the program's folder); empty when none is set.
         /// </summary>
         public string MAISPickupFolder
         {
-            get { return ConfigurationManager.AppSettings["MAISPickupFolder"] ?? string.Empty; }
+            get
+            {
+                string folder = ConfigurationManager.AppSettings["MAISPickupFolder"];
+                return string.IsNullOrEmpty(folder) ? string.Empty : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder);
+            }
         }
 
         public abstract WizardButtons Start();

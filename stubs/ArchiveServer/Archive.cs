@@ -195,8 +195,8 @@ namespace ArchiveServer
         {
             string storeName = NormalizePath(store);
             string id = NormalizePath(messageId);
-            if (storeName.Length == 0 || storeName.Contains('/') || id.Length == 0 || storeName == ".." ||
-                id.Split('/').Any(s => s == ".." || s == "." || s.Length == 0))
+            if (storeName.Length == 0 || storeName.Contains('/') || storeName.StartsWith(".") ||
+                id.Length == 0 || id.Split('/').Any(s => s == ".." || s == "." || s.Length == 0))
             {
                 return null;
             }

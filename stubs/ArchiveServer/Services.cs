@@ -193,9 +193,18 @@ namespace ArchiveServer
             if (sendAsOriginal)
             {
                 outgoing = original;
+                outgoing.ResentDate = DateTimeOffset.Now;
                 outgoing.ResentFrom.Add(ServerAddress);
                 outgoing.ResentTo.Add(to);
-                outgoing.ResentDate = DateTimeOffset.Now;
+
+                // The resent block goes on top of the header, the rest stays as it was.
+                foreach (HeaderId id in new[] { HeaderId.ResentTo, HeaderId.ResentFrom, HeaderId.ResentDate })
+                {
+                    int index = outgoing.Headers.LastIndexOf(id);
+                    Header header = outgoing.Headers[index];
+                    outgoing.Headers.RemoveAt(index);
+                    outgoing.Headers.Insert(0, header);
+                }
             }
             else
             {

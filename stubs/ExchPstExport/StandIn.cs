@@ -8,7 +8,8 @@
 // - Exchange is one folder, set by the application setting "ExchangeFolder": it holds the
 //   directory file "directory.txt" (one mail user a line: e-mail;user GUID;server name;mail
 //   nickname;password), one sub-folder per mailbox, named by its address, and the sub-folder
-//   "Public Folders", each laid out like a .pst archive, with the marks in ".processed".
+//   "Public Folders", each laid out like a .pst archive, with the marks in ".processed". A
+//   relative folder is taken from the program's folder.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -164,9 +165,12 @@ namespace ExchPstExport
     {
         internal const string PublicFolders = "Public Folders";
 
+        /// <summary>
+        /// The setting's folder; a relative path is taken from the program's folder.
+        /// </summary>
         public static string Root
         {
-            get { return ConfigurationManager.AppSettings["ExchangeFolder"] ?? string.Empty; }
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["ExchangeFolder"] ?? string.Empty); }
         }
 
         /// <summary>The mail users of the directory file, each as (user, password).</summary>
