@@ -153,6 +153,26 @@ namespace MArcImportExport.Tests
         }
 
         [Fact]
+        public void ACheckChangeMadeWithCtrlSpreadsToTheSubFolders()
+        {
+            Ui.Run(() =>
+            {
+                Host host = new Host();
+                UCMasterWizardPage wizard = OpenWithPst(host, SamplePst(Host.NewFolder()));
+                TreeNode inbox = Ui.Get<TreeView>(wizard, "treeViewPST").Nodes[0].Nodes[1];
+                TreeNode projects = inbox.Nodes[0];
+
+                inbox.Checked = false;
+                Assert.True(projects.Checked);
+                inbox.Checked = true;
+                Ui.HoldCtrl(host.Window, () => inbox.Checked = false);
+                Assert.False(projects.Checked);
+                Ui.HoldCtrl(host.Window, () => inbox.Checked = true);
+                Assert.True(projects.Checked);
+            });
+        }
+
+        [Fact]
         public void IncludingCalendarItemsChecksTheirFoldersAndImportsThem()
         {
             Ui.Run(() =>

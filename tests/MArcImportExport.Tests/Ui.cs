@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -126,7 +127,11 @@ namespace MArcImportExport.Tests
             string shownText = null;
             WhenShown(form => Find<Button>(form).Any(button => button.Text.Replace("&", "") == buttonText), form =>
             {
-                shownText = string.Join("|", Find<Control>(form).Select(control => control.Text).Where(text => !string.IsNullOrEmpty(text)));
+                // A message box draws its text: it is read from the form's fields.
+                shownText = string.Join("|", Find<Control>(form).Select(control => control.Text)
+                    .Concat(form.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Where(field => field.FieldType == typeof(string)).Select(field => (string)field.GetValue(form)))
+                    .Where(text => !string.IsNullOrEmpty(text)));
                 Find<Button>(form).First(button => button.Text.Replace("&", "") == buttonText).PerformClick();
             }, ready);
             return () => shownText;
@@ -142,6 +147,25 @@ namespace MArcImportExport.Tests
                 Find<ComboBox>(form).First(combo => combo.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 Find<Button>(form).First(button => button.Text == "Open").PerformClick();
             });
+        }
+
+        /// <summary>
+        /// Runs action while the Ctrl key is held down on the form (with xdotool).
+        /// </summary>
+        public static void HoldCtrl(Form form, Action action)
+        {
+            Point center = form.PointToScreen(new Point(form.ClientSize.Width / 2, form.ClientSize.Height / 2));
+            Process.Start("xdotool", string.Format("mousemove {0} {1} keydown ctrl", center.X, center.Y)).WaitForExit();
+            try
+            {
+                WaitFor(() => Control.ModifierKeys == Keys.Control);
+                action();
+            }
+            finally
+            {
+                Process.Start("xdotool", "keyup ctrl").WaitForExit();
+                WaitFor(() => Control.ModifierKeys == Keys.None);
+            }
         }
 
         public static T Get<T>(Control root, string name) where T : Control
