@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
@@ -19,7 +20,9 @@ namespace MArcImportExport.Tests
     internal static class Ui
     {
         private static readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+        private static readonly List<System.Windows.Forms.Timer> Timers = new List<System.Windows.Forms.Timer>();
         private static Thread thread;
+        private static SynchronizationContext context;
 
         public static void Run(Action body)
         {
@@ -47,6 +50,11 @@ namespace MArcImportExport.Tests
                     }
                     finally
                     {
+                        foreach (System.Windows.Forms.Timer timer in Timers)
+                        {
+                            timer.Dispose();
+                        }
+                        Timers.Clear();
                         foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                         {
                             form.Dispose();
@@ -54,9 +62,18 @@ namespace MArcImportExport.Tests
                         done.Set();
                     }
                 });
-                if (!done.Wait(TimeSpan.FromMinutes(3)))
+                if (!done.Wait(TimeSpan.FromSeconds(90)))
                 {
-                    throw new TimeoutException("The test body did not end.");
+                    // A modal dialog nobody answered: closing it lets the body end.
+                    context.Post(state =>
+                    {
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToList())
+                        {
+                            form.Close();
+                        }
+                    }, null);
+                    done.Wait(TimeSpan.FromSeconds(30));
+                    throw new TimeoutException("The test body did not end: " + error);
                 }
             }
             if (error != null)
@@ -67,7 +84,8 @@ namespace MArcImportExport.Tests
 
         private static void Loop()
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            context = new WindowsFormsSynchronizationContext();
+            SynchronizationContext.SetSynchronizationContext(context);
             while (true)
             {
                 Action action;
@@ -105,13 +123,13 @@ namespace MArcImportExport.Tests
         public static void WhenShown(Func<Form, bool> match, Action<Form> answer, Func<bool> ready = null)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            Timers.Add(timer);
             timer.Tick += (sender, e) =>
             {
                 Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && form.Modal && match(form));
                 if (dialog != null && (ready == null || ready()))
                 {
                     timer.Stop();
-                    timer.Dispose();
                     answer(dialog);
                 }
             };
