@@ -15,7 +15,7 @@ namespace MArcImportExport.Tests
     /// <summary>
     /// The archive server stand-in (stubs/ArchiveServer, built with the solution) on a free
     /// loopback port, on an archive folder made here: two stores; Alice's mailbox with an
-    /// attachment, a sub-folder and a calendar item; Bob's; Carol's with 105 notes for paging.
+    /// attachment (3 KB), a sub-folder and a calendar item; Bob's; Carol's with 105 notes for paging.
     /// </summary>
     public class ArchiveServer : IDisposable
     {
@@ -44,7 +44,7 @@ namespace MArcImportExport.Tests
             Write("Main/alice/Inbox/a1.eml", "From: Bob Jones <bob@example.com>\r\nTo: Alice Smith <alice@example.com>\r\nSubject: Budget review\r\n" +
                 "Date: Sun, 01 Nov 2026 10:00:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"b\"\r\n\r\n" +
                 "--b\r\nContent-Type: text/plain\r\n\r\nPlease review.\r\n--b\r\nContent-Type: text/plain; name=\"budget.txt\"\r\n" +
-                "Content-Disposition: attachment; filename=\"budget.txt\"\r\n\r\nThe forecast for next year.\r\n--b--\r\n");
+                "Content-Disposition: attachment; filename=\"budget.txt\"\r\n\r\nThe forecast for next year.\r\n" + new string('-', 3000) + "\r\n--b--\r\n");
             Write("Main/alice/Inbox/Projects/a2.eml", Mail.Eml("Project plan", new DateTime(2026, 10, 15, 9, 0, 0, DateTimeKind.Utc), "Alice Smith <alice@example.com>", "Bob Jones <bob@example.com>", "The milestones are set."));
             Write("Main/alice/Calendar/c1.ics", Mail.Ics("Team meeting", new DateTime(2026, 11, 20, 14, 0, 0, DateTimeKind.Utc)));
             Write("Main/bob/Inbox/b1.eml", Mail.Eml("Lunch", new DateTime(2026, 9, 1, 12, 0, 0, DateTimeKind.Utc), "Alice Smith <alice@example.com>", "Bob Jones <bob@example.com>", "Pizza at noon."));
