@@ -116,14 +116,16 @@ namespace MArcImportExport
 
         /// <summary>
         /// The import service's pickup folder, from the application setting of that name (a
-        /// relative path is taken from the program's folder); empty when none is set.
+        /// relative path is taken from the program's folder); empty when none is set. The setting
+        /// is read from the file: under Mono, ConfigurationManager.AppSettings turns empty once a
+        /// web-service proxy has been made.
         /// </summary>
         public string MAISPickupFolder
         {
             get
             {
-                string folder = ConfigurationManager.AppSettings["MAISPickupFolder"];
-                return string.IsNullOrEmpty(folder) ? string.Empty : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder);
+                KeyValueConfigurationElement folder = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["MAISPickupFolder"];
+                return folder == null || folder.Value.Length == 0 ? string.Empty : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder.Value);
             }
         }
 

@@ -166,11 +166,17 @@ namespace ExchPstExport
         internal const string PublicFolders = "Public Folders";
 
         /// <summary>
-        /// The setting's folder; a relative path is taken from the program's folder.
+        /// The setting's folder; a relative path is taken from the program's folder. The setting
+        /// is read from the file: under Mono, ConfigurationManager.AppSettings turns empty once a
+        /// web-service proxy has been made.
         /// </summary>
         public static string Root
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["ExchangeFolder"] ?? string.Empty); }
+            get
+            {
+                KeyValueConfigurationElement folder = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["ExchangeFolder"];
+                return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder == null ? string.Empty : folder.Value);
+            }
         }
 
         /// <summary>The mail users of the directory file, each as (user, password).</summary>

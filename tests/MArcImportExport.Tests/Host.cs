@@ -23,7 +23,8 @@ namespace MArcImportExport.Tests
         /// </summary>
         public static string ConfiguredFolder(string key)
         {
-            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings[key]);
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key].Value);
             if (Directory.Exists(folder))
             {
                 Directory.Delete(folder, true);
