@@ -313,8 +313,7 @@ namespace MArcImportExport.Tests
                 host.Click(2);
                 Assert.Null(host.Window.wizard);
                 int written = Directory.GetFiles(dest, "*", SearchOption.AllDirectories).Length;
-                System.Threading.Thread.Sleep(500);
-                Application.DoEvents();
+                Ui.Pump(500);
 
                 Assert.InRange(written, 0, 299);
                 Assert.Equal(written, Directory.GetFiles(dest, "*", SearchOption.AllDirectories).Length);

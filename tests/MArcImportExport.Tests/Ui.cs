@@ -118,6 +118,15 @@ namespace MArcImportExport.Tests
         }
 
         /// <summary>
+        /// Pumps messages for a while.
+        /// </summary>
+        public static void Pump(int milliseconds)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            WaitFor(() => watch.ElapsedMilliseconds >= milliseconds);
+        }
+
+        /// <summary>
         /// Answers the next modal form that matches when it opens: runs answer on it once.
         /// </summary>
         public static void WhenShown(Func<Form, bool> match, Action<Form> answer, Func<bool> ready = null)
