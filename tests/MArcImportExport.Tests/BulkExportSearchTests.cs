@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -195,6 +196,34 @@ namespace MArcImportExport.Tests
                     .Invoke(second, new object[] { new LinkLabelLinkClickedEventArgs(second.Links[0]) });
                 Ui.WaitFor(() => Column(page, 2).Length == 5);
                 Assert.Equal(new[] { "Note 102", "Note 101", "Note 100", "Note 10", "Note 1" }, Column(page, 2));
+            });
+        }
+
+        /// <summary>
+        /// The title and text of the tooltip a page set on a control.
+        /// </summary>
+        private static string ToolTipOf(Control control)
+        {
+            object key = typeof(Control).GetField("MouseEnterEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
+            ToolTip tip = events[key].GetInvocationList().Select(handler => handler.Target).OfType<ToolTip>().Last();
+            return tip.ToolTipTitle + ": " + tip.GetToolTip(control);
+        }
+
+        [Fact]
+        public void ClickingAChosenMailboxShowsItsAccount()
+        {
+            Ui.Run(() =>
+            {
+                Control page = OpenSearch<MailBox>(new Host(), server.Url, "rdbMailboxSearch");
+                PickUsers(page, "btnMailbox", "Alice Smith", "Bob Jones");
+                TextBox mailboxes = Ui.Get<TextBox>(page, "tbMailbox");
+                Assert.Contains("'Bob Jones'; ", mailboxes.Text);
+
+                mailboxes.SelectionStart = mailboxes.Text.IndexOf("Jones");
+                Raise(mailboxes, "OnClick", EventArgs.Empty);
+                Assert.Equal("'Bob Jones'", mailboxes.SelectedText);
+                Assert.Equal("Bob Jones: bob", ToolTipOf(mailboxes));
             });
         }
 
