@@ -29,7 +29,7 @@ namespace MArcImportExport
 
         private readonly Panel startPanel = new Panel();
         private readonly Panel wizardPanel = new Panel();
-        private readonly Panel buttonPanel = new Panel();
+        private readonly FlowLayoutPanel buttonPanel = new FlowLayoutPanel();
         internal readonly Button[] hostButtons = { new Button(), new Button(), new Button() };
         internal UCMasterWizardPage wizard;
         private bool navigating;
@@ -54,13 +54,15 @@ namespace MArcImportExport
 
             buttonPanel.Dock = DockStyle.Bottom;
             buttonPanel.Height = 45;
-            for (int i = 0; i < hostButtons.Length; i++)
+            buttonPanel.FlowDirection = FlowDirection.RightToLeft;
+            buttonPanel.Padding = new Padding(10, 8, 10, 0);
+            for (int i = hostButtons.Length - 1; i >= 0; i--)
             {
                 hostButtons[i].Size = new Size(90, 25);
-                hostButtons[i].Anchor = AnchorStyles.Top | AnchorStyles.Right;
                 hostButtons[i].Click += HostButton_Click;
                 buttonPanel.Controls.Add(hostButtons[i]);
             }
+            hostButtons[1].Margin = new Padding(3, 3, 15, 3);
             wizardPanel.Dock = DockStyle.Fill;
             wizardPanel.Visible = false;
             buttonPanel.Visible = false;
@@ -89,10 +91,6 @@ namespace MArcImportExport
             newWizard.WizardSingleButton += (sender, e) => OnWizardButtons(newWizard, SingleButton(e));
             newWizard.Location = new Point(0, 0);
             ClientSize = new Size(newWizard.Width, newWizard.Height + buttonPanel.Height);
-            for (int i = 0; i < hostButtons.Length; i++)
-            {
-                hostButtons[i].Location = new Point(ClientSize.Width - (3 - i) * 100 - (i == 2 ? 0 : 10), 10);
-            }
             CenterToScreen();
             wizardPanel.Controls.Add(newWizard);
             startPanel.Visible = false;
