@@ -154,6 +154,24 @@ namespace MArcImportExport.Tests
         }
 
         [Fact]
+        public void APstThatCantBeWrittenEndsTheRun()
+        {
+            Ui.Run(() =>
+            {
+                Host host = new Host();
+                ExportOptions options = SearchMailbox(host, "Bob Jones", 1);
+                Ui.Get<RadioButton>(options, "rdbDownloadPST").Checked = true;
+                Ui.Get<TextBox>(options, "txtPSTPath").Text = Path.Combine(Host.NewFolder(), "missing", "export.pst");
+                Func<string> message = Ui.ClickWhenShown("OK");
+                host.Next();
+                host.WaitForFinish();
+
+                Assert.Contains(Resources.Error_DownloadToPSTOutlookFail, message());
+                Assert.Equal("< Back(off) Pause(off) Finish", host.Buttons);
+            });
+        }
+
+        [Fact]
         public void PauseHoldsTheRunUntilResume()
         {
             Ui.Run(() =>

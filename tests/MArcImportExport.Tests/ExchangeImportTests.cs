@@ -175,7 +175,7 @@ namespace MArcImportExport.Tests
                 SelectAddresses(wizard, "bob@example.com");
 
                 Assert.Contains(Resources.ErrorUnauthorized, message());
-                Assert.Equal(0, Tree(wizard).Nodes.Count);
+                Assert.Empty(Tree(wizard).Nodes);
             });
         }
 

@@ -87,7 +87,7 @@ namespace MArcImportExport.Tests
         }
 
         [Fact]
-        public void CancelAsksPausesAndResumesOnNoCancelsOnYes()
+        public void CancelAsksPausesAndResumesOnNoCancelsOnYesAndClosingCancels()
         {
             Ui.Run(() =>
             {
@@ -107,6 +107,12 @@ namespace MArcImportExport.Tests
                 host.hostButtons[2].PerformClick();
                 Assert.Equal("Start;Pause;Resume;Pause;Cancel;", wizard.Calls);
                 Assert.Null(host.wizard);
+
+                // Closing the window cancels a hosted wizard.
+                wizard = new TestWizard();
+                host.ShowWizard(wizard);
+                host.Close();
+                Assert.Equal("Start;Cancel;", wizard.Calls);
             });
         }
     }
