@@ -32,6 +32,25 @@ namespace MArcImportExport.Tests
             return host.Window.wizard.Controls.OfType<ExportOptions>().Single();
         }
 
+        private static void DownloadTo(ExportOptions options, string folder, string type = "rdbEML")
+        {
+            Ui.Get<RadioButton>(options, "rdbDownloadPath").Checked = true;
+            Ui.Get<TextBox>(options, "txtDownloadPath").Text = folder;
+            Ui.Get<RadioButton>(options, type).Checked = true;
+        }
+
+        /// <summary>
+        /// Runs the export, which is to end with that error: Back and Pause end disabled.
+        /// </summary>
+        private static void RunToError(Host host, string error)
+        {
+            Func<string> message = Ui.ClickWhenShown("OK");
+            host.Next();
+            host.WaitForFinish();
+            Assert.Contains(error, message());
+            Assert.Equal("< Back(off) Pause(off) Finish", host.Buttons);
+        }
+
         private static string Counts(Host host)
         {
             return string.Join("/", new[] { "lblTotal", "lblDownloaded", "lblFailed" }.Select(name => Ui.Get<Label>(host.Window.wizard, name).Text));
@@ -50,9 +69,7 @@ namespace MArcImportExport.Tests
                 string dest = Host.NewFolder();
                 Host host = new Host();
                 ExportOptions options = SearchMailbox(host, "Carol White", 105);
-                Ui.Get<RadioButton>(options, "rdbDownloadPath").Checked = true;
-                Ui.Get<TextBox>(options, "txtDownloadPath").Text = dest;
-                Ui.Get<RadioButton>(options, "rdbEML").Checked = true;
+                DownloadTo(options, dest);
                 host.Next();
                 host.WaitForFinish();
 
@@ -76,9 +93,7 @@ namespace MArcImportExport.Tests
                 string dest = Host.NewFolder();
                 Host host = new Host();
                 ExportOptions options = SearchMailbox(host, "Bob Jones", 1);
-                Ui.Get<RadioButton>(options, "rdbDownloadPath").Checked = true;
-                Ui.Get<TextBox>(options, "txtDownloadPath").Text = dest;
-                Ui.Get<RadioButton>(options, "rdbMSG").Checked = true;
+                DownloadTo(options, dest, "rdbMSG");
                 host.Next();
                 host.WaitForFinish();
 
@@ -91,11 +106,7 @@ namespace MArcImportExport.Tests
                 Directory.CreateDirectory(Path.Combine(blocked, "Folder_1", "1_Lunch.msg"));
                 host.Click(0);
                 Ui.Get<TextBox>(options, "txtDownloadPath").Text = blocked;
-                Func<string> message = Ui.ClickWhenShown("OK");
-                host.Next();
-                host.WaitForFinish();
-                Assert.Contains(Resources.Error_ConvertMSGtoEML, message());
-                Assert.Equal("< Back(off) Pause(off) Finish", host.Buttons);
+                RunToError(host, Resources.Error_ConvertMSGtoEML);
             });
         }
 
@@ -162,12 +173,7 @@ namespace MArcImportExport.Tests
                 ExportOptions options = SearchMailbox(host, "Bob Jones", 1);
                 Ui.Get<RadioButton>(options, "rdbDownloadPST").Checked = true;
                 Ui.Get<TextBox>(options, "txtPSTPath").Text = Path.Combine(Host.NewFolder(), "missing", "export.pst");
-                Func<string> message = Ui.ClickWhenShown("OK");
-                host.Next();
-                host.WaitForFinish();
-
-                Assert.Contains(Resources.Error_DownloadToPSTOutlookFail, message());
-                Assert.Equal("< Back(off) Pause(off) Finish", host.Buttons);
+                RunToError(host, Resources.Error_DownloadToPSTOutlookFail);
             });
         }
 
@@ -178,8 +184,7 @@ namespace MArcImportExport.Tests
             {
                 Host host = new Host();
                 ExportOptions options = SearchMailbox(host, "Carol White", 105);
-                Ui.Get<RadioButton>(options, "rdbDownloadPath").Checked = true;
-                Ui.Get<TextBox>(options, "txtDownloadPath").Text = Host.NewFolder();
+                DownloadTo(options, Host.NewFolder());
                 host.Next();
                 Assert.Equal("Pause Finish(off) Cancel", host.Buttons);
 
@@ -207,8 +212,7 @@ namespace MArcImportExport.Tests
                 string dest = Host.NewFolder();
                 Host host = new Host();
                 ExportOptions options = SearchMailbox(host, "Carol White", 105);
-                Ui.Get<RadioButton>(options, "rdbDownloadPath").Checked = true;
-                Ui.Get<TextBox>(options, "txtDownloadPath").Text = dest;
+                DownloadTo(options, dest);
                 host.Next();
 
                 Ui.ClickWhenShown("Yes");
@@ -232,11 +236,7 @@ namespace MArcImportExport.Tests
                 Ui.Get<RadioButton>(options, "rdbRestoreToEmail").Checked = true;
                 // The server refuses to send to this address.
                 Ui.Get<TextBox>(options, "txtEmailAddress").Text = "not an address";
-                Func<string> message = Ui.ClickWhenShown("OK");
-                host.Next();
-                host.WaitForFinish();
-
-                Assert.Contains(Resources.Error_MaxFailedEmails, message());
+                RunToError(host, Resources.Error_MaxFailedEmails);
                 Assert.Equal("105/0/" + (BulkExport.BulkExport.MaxFailedEmails + 1), Counts(host));
                 Assert.Equal(Resources.Download_Status_Stop, Ui.Get<Label>(host.Window.wizard.Controls.OfType<Progress>().Single(), "lblStatus").Text);
             });
