@@ -117,7 +117,7 @@ namespace ExchPstExport
             Status status = processEmails.status_counter;
             List<Tree> folders = dal.Root == null ? new List<Tree>() : dal.Root.All().Where(trees.Contains).ToList();
             List<string> paths = dal.Store.List();
-            HashSet<string> marks = dal.Store.ReadMarks();
+            HashSet<string> marks = dal.Store.ReadMarks(paths);
             int markCount = marks.Count;
             try
             {

@@ -37,10 +37,11 @@ namespace ExchPstExport
 
         public abstract void Write(string path, byte[] data);
 
-        public HashSet<string> ReadMarks()
+        /// <summary>The marks, given the store's List().</summary>
+        public HashSet<string> ReadMarks(List<string> paths)
         {
             HashSet<string> marks = new HashSet<string>();
-            byte[] data = List().Contains(MarksName) ? Read(MarksName) : null;
+            byte[] data = paths.Contains(MarksName) ? Read(MarksName) : null;
             if (data != null)
             {
                 marks.UnionWith(Encoding.UTF8.GetString(data).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries));
