@@ -116,6 +116,12 @@ namespace MArcImportExport.BulkExport
                 field.fieldname = "attachmentandbody";
                 field.query = "raw:xfirstword";
 
+                // If search criteria changed, then reset
+                if (searchCriteriaChanged)
+                {
+                    pageNo = 1;
+                }
+
                 //Instantiate the fields
                 searchOpt.HitOffset = (pageNo - 1) * PAGESIZE;
                 // The offset above is (pageNo - 1) * PAGESIZE. Page 3 therefore asks for hits 200

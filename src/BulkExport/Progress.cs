@@ -148,6 +148,7 @@ namespace MArcImportExport.BulkExport
 
             //reset before starting
             bulkExport.Reset();              
+            btnView.Visible = false;
 
             //listen to downloadcountchanged event
             bulkExport.DownloadCountChanged += new DownloadCountChangedEventHandler(DownloadCountChanged);

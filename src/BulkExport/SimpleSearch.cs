@@ -202,6 +202,12 @@ namespace MArcImportExport.BulkExport
                 myFieldOpt.query = txtSearch.Text;
                 myFieldOpt.boolop = booleanflag_t.AND;
 
+                // If search criteria changed, then reset
+                if (this.searchCriteriaChanged)
+                {
+                    this.pageNo = 1;
+                }
+
                 // Zero-based offset of the first hit on the page; page 3 gives (3 - 1) * 100 =
                 // 200.
                 searchOptions.HitOffset = (pageNo - 1) * PAGESIZE;

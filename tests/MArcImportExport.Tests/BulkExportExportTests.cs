@@ -107,6 +107,7 @@ namespace MArcImportExport.Tests
                 host.Click(0);
                 Ui.Get<TextBox>(options, "txtDownloadPath").Text = blocked;
                 RunToError(host, Resources.Error_ConvertMSGtoEML);
+                Assert.False(Ui.Get<Button>(host.Window.wizard, "btnView").Visible);
             });
         }
 

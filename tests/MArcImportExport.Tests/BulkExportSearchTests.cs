@@ -98,6 +98,13 @@ namespace MArcImportExport.Tests
             Ui.WaitFor(() => find.Enabled && Ui.Get<Label>(page, "lblResult").Text != Resources.Searching);
         }
 
+        private static void TurnToSecondPage(Control page)
+        {
+            LinkLabel second = Ui.Find<LinkLabel>(Ui.Get<PageNavigator>(page, "pageNavResults")).First(link => link.Text == "2");
+            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(second, new object[] { new LinkLabelLinkClickedEventArgs(second.Links[0]) });
+        }
+
         [Fact]
         public void ConnectsAsTheCurrentAccountAndKeepsTheUrl()
         {
@@ -170,6 +177,23 @@ namespace MArcImportExport.Tests
         }
 
         [Fact]
+        public void ANewSearchMadeOnPageTwoStartsAtItsFirstHit()
+        {
+            Ui.Run(() =>
+            {
+                SimpleSearch page = OpenSearch<SimpleSearch>(new Host(), server.Url, "rdbSimpleSearch");
+                Ui.Get<TextBox>(page, "txtSearch").Text = "short";
+                Find(page);
+                TurnToSecondPage(page);
+                Ui.WaitFor(() => Column(page, 2).Length == 5);
+
+                Ui.Get<TextBox>(page, "txtSearch").Text = "pizza";
+                Find(page);
+                Assert.Equal(new[] { "Lunch" }, Column(page, 2));
+            });
+        }
+
+        [Fact]
         public void MailboxSearchPagesAndSortsAllItemsOfTheMailbox()
         {
             Ui.Run(() =>
@@ -191,9 +215,7 @@ namespace MArcImportExport.Tests
                 SortBy(page, 2);
                 Assert.Equal("Note 99", Column(page, 2)[0]);
 
-                LinkLabel second = Ui.Find<LinkLabel>(pages).First(link => link.Text == "2");
-                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(second, new object[] { new LinkLabelLinkClickedEventArgs(second.Links[0]) });
+                TurnToSecondPage(page);
                 Ui.WaitFor(() => Column(page, 2).Length == 5);
                 Assert.Equal(new[] { "Note 102", "Note 101", "Note 100", "Note 10", "Note 1" }, Column(page, 2));
             });
