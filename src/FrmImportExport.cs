@@ -194,7 +194,10 @@ namespace MArcImportExport
                     }
                     else
                     {
-                        current.Resume();
+                        if (state != State.Paused)
+                        {
+                            current.Resume();
+                        }
                         current.WizardState = state;
                     }
                     break;

@@ -192,6 +192,8 @@ namespace MArcImportExport.Tests
                 host.Click(0);
                 Assert.Equal("Resume Finish(off) Cancel", host.Buttons);
                 Assert.Equal(Resources.Download_Status_Pause, Ui.Get<Label>(host.Window.wizard.Controls.OfType<Progress>().Single(), "lblStatus").Text);
+                Ui.ClickWhenShown("No");
+                host.Click(2);
                 Ui.Pump(500);
                 string held = Counts(host);
                 Ui.Pump(500);

@@ -30,6 +30,9 @@ namespace MArcImportExport.Tests
             {
                 if (thread == null)
                 {
+                    // The wizards save the user's choices in the application-data folder, which
+                    // Mono takes from XDG_CONFIG_HOME: the test run keeps its own.
+                    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Host.NewFolder());
                     thread = new Thread(Loop) { IsBackground = true };
                     thread.SetApartmentState(ApartmentState.STA);
                     thread.Start();
