@@ -70,6 +70,7 @@ namespace MArcImportExport.BulkExport
         
         // This is to hold the display name details for one or more users in the text box
         private Dictionary<TextBoxRange, MarcSearch.User> positions;
+        private ToolTip mailboxToolTip;
         #endregion
 
         /// <summary>
@@ -255,7 +256,8 @@ namespace MArcImportExport.BulkExport
         /// <param name="selectedRange">Selected Range</param>
         private void ShowDisplayNameToolTip(TextBoxRange selectedRange)
         {
-            ToolTip tt = new ToolTip();
+            // One tooltip serves every click, so each click replaces the text it shows.
+            ToolTip tt = this.mailboxToolTip ?? (this.mailboxToolTip = new ToolTip());
             MarcSearch.User currentUser = new MarcSearch.User();
         
             // positions is rebuilt by ParseUsers whenever the mailbox dialog returns users. A
@@ -1237,8 +1239,7 @@ namespace MArcImportExport.BulkExport
                         this.bulkExport.Find(param.SOptions, param.Mailboxes, this.cultureName, out seqGuid, false);
                         this.bulkExport.PopulateResultsDataTable();
                         // An empty string marks success. A WebException stores a localized message
-                        // instead. Any other exception leaves Result null, so the completion
-                        // handler shows only the no-result text.
+                        // instead, and any other exception its own message.
                         e.Result = string.Empty;
                     }
                     #region catch WebException
@@ -1262,6 +1263,7 @@ namespace MArcImportExport.BulkExport
                     catch (Exception ex)
                     {
                         Trace.WriteLine(string.Format("Error while searching and populating results: {0}", ex.ToString()), CATEGORY);
+                        e.Result = ex.Message;
                         this.bulkExport.HitCount = 0;
                     }
                     #endregion
@@ -1337,8 +1339,8 @@ namespace MArcImportExport.BulkExport
                     // we should tell what the error is. E.g. Cannot find archive store or Cannot connect to web service
                     if (e.Result != null)
                     {
-                        // Only a non-empty message is shown. A plain empty result, or a non-web
-                        // failure, shows just the no-result text.
+                        // Only a non-empty message is shown. A plain empty result shows just the
+                        // no-result text.
                         if (!string.IsNullOrEmpty(e.Result.ToString()))
                         {
                             MessageBox.Show(this, e.Result.ToString(), Resources.FrmImportExport, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1582,13 +1584,13 @@ namespace MArcImportExport.BulkExport
             // Header clicks give a row index of -1 and are ignored.
             if (e.RowIndex > -1)
             {
-                // The message ID and connection ID are read from the first two selected cells, so
-                // this depends on the results column order.
+                // The message ID and connection ID are read from the first two cells of the clicked
+                // row, so this depends on the results column order.
                 string locationURL = string.Format(
                                         "{0}/mailview.aspx?id={1}&connectionId={2}&seqGuid={3}",
                                         this.bulkExport.ConnectionDetails.ArchiverUrl,
-                                        this.dgvResults.SelectedCells[0].Value,
-                                        this.dgvResults.SelectedCells[1].Value,
+                                        this.dgvResults.Rows[e.RowIndex].Cells[0].Value,
+                                        this.dgvResults.Rows[e.RowIndex].Cells[1].Value,
                                         this.bulkExport.AuditGuid);
 
                 string user = string.Empty;
@@ -1599,19 +1601,19 @@ namespace MArcImportExport.BulkExport
                     user = this.users[0].UserId;
                 }
 
-                // The item type is read from the eighth selected cell. Only calendar items and
+                // The item type is read from the row's eighth cell. Only calendar items and
                 // requests switch to calendarview, and every other type keeps mailview.
-                if (this.dgvResults.SelectedCells[7].Value != null)
+                if (this.dgvResults.Rows[e.RowIndex].Cells[7].Value != null)
                 {
-                    MarcSearch.ItemType itemType = (MarcSearch.ItemType)this.dgvResults.SelectedCells[7].Value;
+                    MarcSearch.ItemType itemType = (MarcSearch.ItemType)this.dgvResults.Rows[e.RowIndex].Cells[7].Value;
 
                     if (itemType == MarcSearch.ItemType.CalendarItem)
                     {
                         locationURL = string.Format(
                                         "{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}",
                                         this.bulkExport.ConnectionDetails.ArchiverUrl,
-                                        this.dgvResults.SelectedCells[1].Value,
-                                        this.dgvResults.SelectedCells[0].Value,
+                                        this.dgvResults.Rows[e.RowIndex].Cells[1].Value,
+                                        this.dgvResults.Rows[e.RowIndex].Cells[0].Value,
                                         user,
                                         this.bulkExport.AuditGuid);
                     }
@@ -1620,8 +1622,8 @@ namespace MArcImportExport.BulkExport
                         locationURL = string.Format(
                                         "{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}&calreq=true",
                                         this.bulkExport.ConnectionDetails.ArchiverUrl,
-                                        this.dgvResults.SelectedCells[1].Value,
-                                        this.dgvResults.SelectedCells[0].Value,
+                                        this.dgvResults.Rows[e.RowIndex].Cells[1].Value,
+                                        this.dgvResults.Rows[e.RowIndex].Cells[0].Value,
                                         user,
                                         this.bulkExport.AuditGuid);
                     }
@@ -1637,6 +1639,7 @@ namespace MArcImportExport.BulkExport
                 frmMessage.SeqGuid = this.bulkExport.AuditGuid;
 
                 frmMessage.ShowDialog(this);
+                frmMessage.Dispose();
             }
         }
 

@@ -46,6 +46,7 @@ namespace MArcImportExport.BulkExport
         private bool sortMode;
         private bool sortAscending;
         private Dictionary<TextBoxRange, User> positions;
+        private ToolTip mailboxToolTip;
         private string cultureName;
         private int pageNo = 1;
         private bool firstTimeLoading = true;
@@ -141,11 +142,12 @@ namespace MArcImportExport.BulkExport
                             WizardButton.BackDisabled,
                             WizardButton.NextDisabled,
                             WizardButton.CancelEnabled)));
-                // Find and paging stay disabled until RunWorkerCompleted re-enables Find. This
-                // keeps a second RunWorkerAsync from being called while the worker is busy, which
-                // would throw.
+                // Find, paging and the mailbox choice stay disabled until RunWorkerCompleted
+                // re-enables them. This keeps a second RunWorkerAsync from being called while the
+                // worker is busy, which would throw, and the worker's mailbox list unchanged.
                 pageNavResults.Enabled = false;
                 btnFind.Enabled = false;
+                grpMailbox.Enabled = false;
                 // The table is recreated before the worker fills it. PopulateListView binds
                 // whatever ResultsDataTable holds once the worker completes.
                 bulkExport.CreateResultsDataTable();
@@ -291,8 +293,8 @@ namespace MArcImportExport.BulkExport
                     lstDBIDs.Add(archiveStores[i].DatabaseId);
                 }
                 searchOpt.DBIds = lstDBIDs.ToArray();
-                // Mailbox ids are read here on the worker thread from the list as it stands when
-                // the search runs.
+                // Mailbox ids are read here on the worker thread. The mailbox choice is disabled
+                // while the search runs, so the list does not change meanwhile.
                 string[] userIDs = new string[users.Count];
 
                 for (int i = 0; i < users.Count; i++)
@@ -323,8 +325,8 @@ namespace MArcImportExport.BulkExport
             {
                 //Diagnostics:
                 Trace.WriteLine(string.Format("Error while searching and populating results: {0}", ex), CATEGORY);
-                // Other errors leave e.Result null, so the user sees the no-results text and no
-                // message box.
+                // Other errors show their own message on the same no-results path.
+                e.Result = ex.Message;
                 bulkExport.HitCount = 0;
             }
         }
@@ -334,8 +336,8 @@ namespace MArcImportExport.BulkExport
         /// </summary>
         private void Event_bwSearch_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The cursor, criteria flag and Find button below are restored even when the search
-            // was cancelled.
+            // The cursor, criteria flag, Find button and mailbox choice below are restored even
+            // when the search was cancelled.
             if (false == e.Cancelled)
             {
                 // Reset grid
@@ -412,6 +414,7 @@ namespace MArcImportExport.BulkExport
             // Reset the search criteria changed variable after the search request is completed
             searchCriteriaChanged = false;
             btnFind.Enabled = true;
+            grpMailbox.Enabled = true;
         }
 
         /// <summary>
@@ -483,9 +486,7 @@ namespace MArcImportExport.BulkExport
                 if (UsersDialog.ShowDialog(this) == DialogResult.OK)
                 {
                     users = UsersDialog.SelectedUsers;
-                    // This overload does not return positions, so the tooltip map keeps whatever
-                    // the Mailbox button last produced.
-                    tbMailbox.Text = UsersDialog.ParseUsers(users);
+                    tbMailbox.Text = FrmUsers.ParseUsers(users, out positions);
                 }
                 btnMailbox.Enabled = true;
             }
@@ -602,9 +603,9 @@ namespace MArcImportExport.BulkExport
             if (e.RowIndex > -1)
             {
                 // This message view URL is the default. It is replaced below only for calendar
-                // items and calendar requests. Cell 0 holds the item id and cell 1 holds the
-                // connection id.
-                string messageUrl = string.Format("{0}/mailview.aspx?id={1}&connectionId={2}&seqGuid={3}", bulkExport.ConnectionDetails.ArchiverUrl, dgvResults.SelectedCells[0].Value, dgvResults.SelectedCells[1].Value, bulkExport.AuditGuid);
+                // items and calendar requests. Cell 0 of the clicked row holds the item id and
+                // cell 1 holds the connection id.
+                string messageUrl = string.Format("{0}/mailview.aspx?id={1}&connectionId={2}&seqGuid={3}", bulkExport.ConnectionDetails.ArchiverUrl, dgvResults.Rows[e.RowIndex].Cells[0].Value, dgvResults.Rows[e.RowIndex].Cells[1].Value, bulkExport.AuditGuid);
                 string userId = string.Empty;
                 //use try/catch to eat the error and popup the message view dialog
                 try
@@ -617,16 +618,16 @@ namespace MArcImportExport.BulkExport
                     }
                     // Any failure while reading the item type is swallowed, so the message view
                     // URL above is used instead.
-                    if (dgvResults.SelectedCells[7].Value != null)
+                    if (dgvResults.Rows[e.RowIndex].Cells[7].Value != null)
                     {
-                        ItemType itemType = (ItemType)dgvResults.SelectedCells[7].Value;
+                        ItemType itemType = (ItemType)dgvResults.Rows[e.RowIndex].Cells[7].Value;
                         if (itemType == ItemType.CalendarItem)
                         {
-                            messageUrl = string.Format("{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}", bulkExport.ConnectionDetails.ArchiverUrl, dgvResults.SelectedCells[1].Value, dgvResults.SelectedCells[0].Value, userId, bulkExport.AuditGuid);
+                            messageUrl = string.Format("{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}", bulkExport.ConnectionDetails.ArchiverUrl, dgvResults.Rows[e.RowIndex].Cells[1].Value, dgvResults.Rows[e.RowIndex].Cells[0].Value, userId, bulkExport.AuditGuid);
                         }
                         else if (itemType == ItemType.CalendarRequest)
                         {
-                            messageUrl = string.Format("{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}&calreq=true", bulkExport.ConnectionDetails.ArchiverUrl, dgvResults.SelectedCells[1].Value, dgvResults.SelectedCells[0].Value, userId, bulkExport.AuditGuid);
+                            messageUrl = string.Format("{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}&calreq=true", bulkExport.ConnectionDetails.ArchiverUrl, dgvResults.Rows[e.RowIndex].Cells[1].Value, dgvResults.Rows[e.RowIndex].Cells[0].Value, userId, bulkExport.AuditGuid);
                         }
                     }
                 }
@@ -644,6 +645,7 @@ namespace MArcImportExport.BulkExport
                 };
 
                 frmMessage.ShowDialog(this);
+                frmMessage.Dispose();
             }
         }
 
@@ -655,7 +657,8 @@ namespace MArcImportExport.BulkExport
         /// </summary>
         private void ShowDisplayNameToolTip(TextBoxRange selectedRange)
         {
-            ToolTip toolTip1 = new ToolTip();
+            // One tooltip serves every click, so each click replaces the text it shows.
+            ToolTip toolTip1 = mailboxToolTip ?? (mailboxToolTip = new ToolTip());
             User user = new User();
 
             // No tooltip appears unless the clicked range is a key in positions. A null map, for

@@ -174,9 +174,9 @@ namespace MArcImportExport.BulkExport
         {
             SaveFileDialog dlg = new SaveFileDialog();
             dlg.Filter = Resources.PSTFileExtensionFilter;
-            if (string.IsNullOrEmpty(this.txtPSTPath.Text.Trim()) && Directory.Exists(this.txtPSTPath.Text.Trim()))
+            if (!string.IsNullOrEmpty(this.txtPSTPath.Text.Trim()) && Directory.Exists(this.txtPSTPath.Text.Trim()))
             {
-                this.fbDialog.SelectedPath = this.txtPSTPath.Text.Trim();
+                dlg.InitialDirectory = this.txtPSTPath.Text.Trim();
             }
             if (dlg.ShowDialog() == DialogResult.OK)
             {

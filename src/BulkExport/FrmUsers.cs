@@ -36,6 +36,7 @@ namespace MArcImportExport.BulkExport
         //beginning of 1.5 changes: add to support highlighting user toolitip
         //the ranges are not to be editable and cannot be selected.
         private Dictionary<TextBoxRange, User> currentUserPositions;
+        private ToolTip usersToolTip;
         //beginning of 1.5 changes:
 
         //list of users which is displayed in the gridview
@@ -274,9 +275,9 @@ namespace MArcImportExport.BulkExport
         #region Localized strings for MarcSearch functionality
 
         /// <summary>
-        /// Checks each quoted entry in the textbox against the Name of users in currentUsers and
-        /// traces those not found. With an empty list it checks nothing. The form is disabled
-        /// during the scan.
+        /// Checks each quoted entry in the textbox against the display names of users in
+        /// currentUsers and traces those not found. With an empty list it checks nothing. The form
+        /// is disabled during the scan.
         /// </summary>
         private bool Verify()
         {
@@ -296,15 +297,16 @@ namespace MArcImportExport.BulkExport
                 int userCount = usernames.Length;
 
                 userName = string.Empty;
+                verified = true;
 
                 for (int i = 0; i < usernames.Length; i++)
                 {
                     if (!BulkExport.IsNullOrWhiteSpace(usernames[i]))
                     {
                         //user name contains single quotes
-                        userName = usernames[i].Trim(new char[] { '\'' });
+                        userName = usernames[i].Trim().Trim(new char[] { '\'' });
 
-                        if (this.currentUsers.FindIndex(u => string.Equals(userName, u.Name, StringComparison.InvariantCultureIgnoreCase)) == -1)
+                        if (this.currentUsers.FindIndex(u => string.Equals(userName, u.DisplayName.Replace("'", "`"), StringComparison.InvariantCultureIgnoreCase)) == -1)
                         {
                             verified = false;
                             Trace.WriteLine(string.Format("Username: {0} is not within the list of users", userName), CATEGORY);
@@ -381,6 +383,12 @@ namespace MArcImportExport.BulkExport
                     this.dgvUsers.DataSource = users;
                     this.dgvUsers.Columns["UserId"].Visible = false;
 
+                    //clear the selection:
+                    for (int i = 0; i < this.dgvUsers.Rows.Count; i++)
+                    {
+                        this.dgvUsers.Rows[i].Selected = false;
+                    }
+
                     //beginning of 1.5 changes: to reselect users who were active previously
                     if (currentUsers != null)
                     {
@@ -406,12 +414,6 @@ namespace MArcImportExport.BulkExport
                     //revert the cursor
                     this.Cursor = Cursors.Default;
                     dgvUsers.Cursor = Cursors.Default;
-
-                    //clear the selection:
-                    for (int i = 0; i < this.dgvUsers.Rows.Count; i++)
-                    {
-                        this.dgvUsers.Rows[i].Selected = false;
-                    }
                 }
                 catch (Exception exc)
                 {
@@ -489,17 +491,7 @@ namespace MArcImportExport.BulkExport
         {
             Trace.WriteLine("Cancelling...", CATEGORY);
             //cancel users only related to this session. not the ones sent while loading the form
-            Trace.WriteLine("Remove users which were added in the last session from list of current users...", CATEGORY);
-            if (this.lastAddedUsers != null && this.lastAddedUsers.Count != 0)
-            {
-                for (int i = 0; i < this.lastAddedUsers.Count; i++)
-                {
-                    // Each element here is the same instance that AddUsersFromGridView put in
-                    // currentUsers, so Remove finds it.
-                    this.currentUsers.Remove(lastAddedUsers[i]);
-                }
-            }
-
+            //deleted users come back first, so a user added and then deleted in this session is removed again
             Trace.WriteLine("Add users which were deleted in the last session from list of current users", CATEGORY);
             if (this.lastDeletedUsers != null && this.lastDeletedUsers.Count != 0)
             {
@@ -508,6 +500,17 @@ namespace MArcImportExport.BulkExport
                     // Restored users are appended, so they may end up in a different order than
                     // before.
                     this.currentUsers.Add(this.lastDeletedUsers[i]);
+                }
+            }
+
+            Trace.WriteLine("Remove users which were added in the last session from list of current users...", CATEGORY);
+            if (this.lastAddedUsers != null && this.lastAddedUsers.Count != 0)
+            {
+                for (int i = 0; i < this.lastAddedUsers.Count; i++)
+                {
+                    // Each element here is the same instance that AddUsersFromGridView put in
+                    // currentUsers, so Remove finds it.
+                    this.currentUsers.Remove(lastAddedUsers[i]);
                 }
             }
             //close
@@ -699,7 +702,7 @@ namespace MArcImportExport.BulkExport
         /// <param name="e"></param>
         private void Event_dgvUsers_SelectionChanged(object sender, EventArgs e)
         {
-            this.btnOk.Enabled = (dgvUsers.SelectedRows.Count > 0);
+            this.btnOk.Enabled = (dgvUsers.SelectedRows.Count > 0) || (currentUsers != null && currentUsers.Count > 0);
         }
 
         /// <summary>
@@ -815,7 +818,8 @@ namespace MArcImportExport.BulkExport
 
         private void ShowDisplayNameToolTip(TextBoxRange selectedRange)
         {
-            ToolTip currentTooltip = new ToolTip();
+            // One tooltip, disposed with the form, serves every click.
+            ToolTip currentTooltip = this.usersToolTip ?? (this.usersToolTip = new ToolTip(this.components));
             User user = new User();
 
             //if the ranges of this selected string and the stored positions match, it is a tooltip. else nothing to do

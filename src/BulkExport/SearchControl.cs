@@ -251,12 +251,13 @@ namespace MArcImportExport.BulkExport
                     if (dtClauseParam != null)
                     {
                         DateTime tempdate = Convert.ToDateTime(dtClauseParam.Value);
-                        // Moves the picker up to the same day in 1980. The range below still uses
-                        // tempdate, which was read before this change. Setting Text can raise
-                        // ValueChanged, so reading this property may fire ControlChanged.
+                        // Moves the picker and the range below up to the same day in 1980.
+                        // Setting Text can raise ValueChanged, so reading this property may fire
+                        // ControlChanged.
                         if (tempdate.Year < 1980)
                         {
-                            dtClauseParam.Text = tempdate.AddYears(1980 - tempdate.Year).ToString();
+                            tempdate = tempdate.AddYears(1980 - tempdate.Year);
+                            dtClauseParam.Text = tempdate.ToString();
                         }
                         rangeField = new RangeFieldOpt();
                         rangeField.fieldname = ClauseSQL;
@@ -289,7 +290,7 @@ namespace MArcImportExport.BulkExport
                             DateTime dateTime2 = new DateTime(temporary.Year, temporary.Month,
                                                               temporary.Day, 23, 59, 59);
                             rangeField.end = dateTime2.Ticks;
-                            rangeField.start = new DateTime(1990,1,1).Ticks;
+                            rangeField.start = new DateTime(1980,1,1).Ticks;
                         }
                     }
                 }
@@ -428,15 +429,19 @@ namespace MArcImportExport.BulkExport
 
             // run time intensive operation now shifted to a background thread
             ThreadPool.QueueUserWorkItem(o => {
-                Invoke((MethodInvoker)(() => _host.UpdateLoadingStatusTo(true)));
+                Invoke((MethodInvoker)(() => { if (_host != null) _host.UpdateLoadingStatusTo(true); }));
                 allTags = bulkExport.GetTags();
                 // Runs a selection change that arrived before the tags were loaded. The flag is
-                // volatile so this thread sees the write from the UI thread.
-                if (callClauseTypeSelectionChanged)
+                // read on the UI thread, which sets it, so a change made while the tags arrive is
+                // either seen here or handled directly with the tags.
+                Invoke((MethodInvoker)(() =>
                 {
-                    callClauseTypeSelectionChanged = false;
-                    Invoke((MethodInvoker)(ClauseTypeSelectionChanged));
-                }
+                    if (callClauseTypeSelectionChanged)
+                    {
+                        callClauseTypeSelectionChanged = false;
+                        ClauseTypeSelectionChanged();
+                    }
+                }));
             });
         }
 
@@ -524,7 +529,7 @@ namespace MArcImportExport.BulkExport
 
         private void ClauseTypeSelectionChanged()
         {
-            _host.UpdateLoadingStatusTo(false);
+            if (_host != null) _host.UpdateLoadingStatusTo(false);
 
             if (cmbClauseType.SelectedItem == null) return;
             SupportedClause selectedClause = (SupportedClause)cmbClauseType.SelectedItem;

@@ -41,6 +41,7 @@ namespace MArcImportExport.BulkExport
         /// FrmUsers.ParseUsers when the browse dialog returns OK.
         /// </summary>
         private Dictionary<TextBoxRange, User> positions;
+        private ToolTip mailboxToolTip;
         
         private const string MessageIdColumnName = "MessageID";
         private const string DatabaseIdColumnName = "DatabaseID";
@@ -349,9 +350,9 @@ namespace MArcImportExport.BulkExport
             }
             catch (Exception ex)
             {
-                // Other failures are only traced; the user sees the no-results text without an
-                // error box.
+                // Other failures show their own message in the same error box.
                 Trace.WriteLine(string.Format("ERROR: {0}", ex),CATEGORY);
+                e.Result = ex.Message;
                 this.bulkExport.HitCount = 0;
             }
             Trace.WriteLine("Event_bwSearch_DoWork - End", CATEGORY);
@@ -427,6 +428,10 @@ namespace MArcImportExport.BulkExport
             catch (Exception ex)
             {
                 Trace.WriteLine(string.Format("ERROR: {0}", ex),CATEGORY);
+                this.Cursor = Cursors.Default;
+                this.dgvResults.Cursor = Cursors.Default;
+                this.btnFind.Enabled = true;
+                parentWizard.OnWizardButtonChangeEvent(this, new WizardButtonChangeEventArgs(new WizardButtons(WizardButton.BackEnabled, WizardButton.NextDisabled, WizardButton.CancelEnabled)));
             }
             Trace.WriteLine("Event_bwSearch_RunWorkerCompleted() - End", CATEGORY);
         }
@@ -531,9 +536,9 @@ namespace MArcImportExport.BulkExport
         {
             if (e.RowIndex > -1)
             {
-                // Reads cells by position in the selected row (0, 1 and 7), not by column name, so
+                // Reads cells by position in the clicked row (0, 1 and 7), not by column name, so
                 // the column order of the results table must stay fixed.
-                string link = string.Format("{0}/mailview.aspx?id={1}&connectionId={2}&seqGuid={3}", bulkExport.ConnectionDetails.ArchiverUrl, this.dgvResults.SelectedCells[0].Value, this.dgvResults.SelectedCells[1].Value, this.bulkExport.AuditGuid);
+                string link = string.Format("{0}/mailview.aspx?id={1}&connectionId={2}&seqGuid={3}", bulkExport.ConnectionDetails.ArchiverUrl, this.dgvResults.Rows[e.RowIndex].Cells[0].Value, this.dgvResults.Rows[e.RowIndex].Cells[1].Value, this.bulkExport.AuditGuid);
                 string selectedUser = string.Empty;
 
                 try
@@ -547,17 +552,17 @@ namespace MArcImportExport.BulkExport
 
                     // Any failure reading or casting the item type is swallowed and the link
                     // remains the mailview link.
-                    if (this.dgvResults.SelectedCells[7].Value != null)
+                    if (this.dgvResults.Rows[e.RowIndex].Cells[7].Value != null)
                     {
-                        ItemType type = (ItemType)this.dgvResults.SelectedCells[7].Value;
+                        ItemType type = (ItemType)this.dgvResults.Rows[e.RowIndex].Cells[7].Value;
 
                         if (type == ItemType.CalendarItem)
                         {
-                            link = string.Format("{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}", bulkExport.ConnectionDetails.ArchiverUrl, this.dgvResults.SelectedCells[1].Value, this.dgvResults.SelectedCells[0].Value, selectedUser, this.bulkExport.AuditGuid);
+                            link = string.Format("{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}", bulkExport.ConnectionDetails.ArchiverUrl, this.dgvResults.Rows[e.RowIndex].Cells[1].Value, this.dgvResults.Rows[e.RowIndex].Cells[0].Value, selectedUser, this.bulkExport.AuditGuid);
                         }
                         else if (type == ItemType.CalendarRequest)
                         {
-                            link = string.Format("{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}&calreq=true", bulkExport.ConnectionDetails.ArchiverUrl, this.dgvResults.SelectedCells[1].Value, this.dgvResults.SelectedCells[0].Value, selectedUser, this.bulkExport.AuditGuid);
+                            link = string.Format("{0}/calendarview.aspx?connectionId={1}&ID={2}&selectedUser={3}&seqGuid={4}&calreq=true", bulkExport.ConnectionDetails.ArchiverUrl, this.dgvResults.Rows[e.RowIndex].Cells[1].Value, this.dgvResults.Rows[e.RowIndex].Cells[0].Value, selectedUser, this.bulkExport.AuditGuid);
                         }
                         
                     }
@@ -574,13 +579,15 @@ namespace MArcImportExport.BulkExport
                 form.SeqGuid = this.bulkExport.AuditGuid;
                                                 
                 form.ShowDialog(this);
+                form.Dispose();
 
             }
         }
 
         private void ShowDisplayNameToolTip(TextBoxRange selectedRange)
         {
-            ToolTip t = new ToolTip();
+            // One tooltip serves every click, so each click replaces the text it shows.
+            ToolTip t = this.mailboxToolTip ?? (this.mailboxToolTip = new ToolTip());
             User user = new User();
             
             if (positions.ContainsKey(selectedRange))

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MArcImportExport.BulkExport;
 using MArcImportExport.Properties;
@@ -169,6 +170,24 @@ namespace MArcImportExport.Tests
                 Assert.Equal(new[] { "Lunch" }, Subjects(page));
                 Set(row, "globallabel", "Company");
                 Assert.Empty(Subjects(page));
+            });
+        }
+
+        [Fact]
+        public void ARowBuiltWithoutThePageStillLoadsItsOperators()
+        {
+            Ui.Run(() =>
+            {
+                Advanced page = Open();
+                Func<string, object> field = name => typeof(Advanced).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+                SearchControl row = new SearchControl((BulkExport.BulkExport)field("bulkExport"), (Clauses)field("searchClauses"));
+                Form form = new Form();
+                form.Controls.Add(row);
+                form.Show();
+                ComboBox operators = Ui.Get<ComboBox>(row, "cmbClauseOperator");
+                Ui.Get<ComboBox>(row, "cmbClauseType").SelectedIndex = 0;
+                Ui.WaitFor(() => operators.Items.Count > 0);
+                Assert.Equal("contains", Name(operators.Items[0]));
             });
         }
 

@@ -218,6 +218,41 @@ namespace MArcImportExport.Tests
                 TurnToSecondPage(page);
                 Ui.WaitFor(() => Column(page, 2).Length == 5);
                 Assert.Equal(new[] { "Note 102", "Note 101", "Note 100", "Note 10", "Note 1" }, Column(page, 2));
+
+                // Other mailboxes chosen on page 2: the new search starts at its first page.
+                PickUsers(page, "btnMailbox", "Carol White", "Alice Smith");
+                Find(page);
+                Assert.Equal(100, Column(page, 2).Length);
+            });
+        }
+
+        [Fact]
+        public void CancelInTheUserPickerUndoesOnlyThatVisit()
+        {
+            Ui.Run(() =>
+            {
+                Control page = OpenSearch<MailBox>(new Host(), server.Url, "rdbMailboxSearch");
+                PickUsers(page, "btnMailbox", "Bob Jones");
+                string afterDelete = null;
+                Ui.WhenShown(form => form is FrmUsers, form =>
+                {
+                    DataGridView users = Ui.Get<DataGridView>(form, "dgvUsers");
+                    users.ClearSelection();
+
+                    // Alice is added, then deleted from the text box, then the visit is cancelled.
+                    users.Rows.Cast<DataGridViewRow>().First(row => Convert.ToString(row.Cells["DisplayName"].Value) == "Alice Smith").Selected = true;
+                    Ui.Click(form, "btnAdd");
+                    TextBoxBase chosen = Ui.Get<TextBoxBase>(form, "txtUsers");
+                    chosen.Select(chosen.Text.IndexOf("'Alice"), "'Alice Smith'".Length);
+                    Raise(chosen, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                    afterDelete = chosen.Text;
+                    Ui.Click(form, "btnCancel");
+                }, () => Application.OpenForms.OfType<FrmUsers>().Any(form => Ui.Get<DataGridView>(form, "dgvUsers").Rows.Count > 0));
+                Ui.Click(page, "btnMailbox");
+
+                Assert.Equal("'Bob Jones'; ", afterDelete);
+                Find(page);
+                Assert.Equal(new[] { "Lunch" }, Column(page, 2));
             });
         }
 
@@ -255,10 +290,13 @@ namespace MArcImportExport.Tests
             Ui.Run(() =>
             {
                 SimpleSearch page = OpenSearch<SimpleSearch>(new Host(), server.Url, "rdbSimpleSearch");
-                Ui.Get<TextBox>(page, "txtSearch").Text = "milestones";
+                Ui.Get<TextBox>(page, "txtSearch").Text = "the";
                 Find(page);
                 DataGridView grid = Ui.Get<DataGridView>(page, "dgvResults");
+                Assert.Equal(new[] { "Budget review", "Project plan" }, Column(page, 2));
+                // The second row is double-clicked while both are selected.
                 grid.Rows[0].Selected = true;
+                grid.Rows[1].Selected = true;
 
                 // Mono has no browser engine: the viewer can't show the page, so the page it
                 // navigates to is fetched here.
@@ -266,7 +304,7 @@ namespace MArcImportExport.Tests
                 Ui.WhenShown(form => form is FrmMessage, form => (viewer = (FrmMessage)form).Close());
                 try
                 {
-                    Raise(grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(2, 0));
+                    Raise(grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(2, 1));
                 }
                 catch (TargetInvocationException)
                 {
