@@ -134,8 +134,10 @@ namespace MArcImportExport.PSTImport
                 { }
             }
 
-            // After this the pages are gone, so the wizard cannot be navigated again.
+            // After this the pages are gone and disposed, so the wizard cannot be navigated again.
             this.Controls.Clear();
+            foreach (Control page in userControls)
+                page.Dispose();
             GC.Collect();
             ExportDebugOut.Debug("Close...OK");
         }

@@ -51,10 +51,11 @@ namespace MArcImportExport.PSTImport
                     System.Windows.Forms.MessageBox.Show(this, Properties.Resources.Error_PSTInUse, Properties.Resources.Caption_PSTFileSelection, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
+                EEWizDAL DAL = null;
                 try
                 {
 
-                    EEWizDAL DAL = ExecuteDALFunction.CreatePSTMAPIDal(pstIdentifier);
+                    DAL = ExecuteDALFunction.CreatePSTMAPIDal(pstIdentifier);
                     ExportDebugOut.Debug("Traverse Folders in PST...");
                     Tree root = DAL.GetFolders();
                     TreeNode parent;
@@ -79,8 +80,10 @@ namespace MArcImportExport.PSTImport
                 }
                 catch (Exception)
                 {
-                    // Any failure while reading the file surfaces as this ApplicationException.
-                    // The inner exception is not kept.
+                    // Any failure while reading the file surfaces as this ApplicationException,
+                    // once a DAL that was created is uninitialised. The inner exception is not kept.
+                    if (DAL != null)
+                        DAL.UnInit();
                     throw new ApplicationException("PST Cannot be Read - Is Outlook Installed?");
                 }
             }

@@ -18,6 +18,9 @@ namespace MArcImportExport.PSTImport
         ExportSelection exportSelection;
         UCMasterWizardPage parentWizard;
         internal ProcessEmails processEmails;
+        // The folder the run writes to, and the last error a DAL raised in it.
+        string destFolder;
+        Exception processError;
 
         public Progress(UCMasterWizardPage parentWizard, ExportSelection exportSelection, ImportOptions options)
         {
@@ -74,7 +77,7 @@ namespace MArcImportExport.PSTImport
             ExportDebugOut.Debug("StartProcessing...");
             System.Windows.Forms.Form mainForm = ExchPstExport.Util._getMainForm(this.Parent);
 
-            string destFolder = options.txtPath.Text;
+            destFolder = options.txtPath.Text;
             // The archiver option always uses the pickup folder. The path option falls back to it
             // when the path box is empty.
             if (options.rbtnImportArchiver.Checked)
@@ -119,14 +122,22 @@ namespace MArcImportExport.PSTImport
                 processEmails.ExportCalendarItems = ((PSTSelection)exportSelection).chkExportCalItems.Checked;
             }
 
-            // Every DAL gets the same checked tree list. An exception from one DAL skips the rest,
-            // and it is swallowed so the continuation still runs and shows the counts.
+            // Every DAL gets the same checked tree list. An exception from one DAL is kept for
+            // UpdateProgressTask to show, and the remaining DALs still run. The outer catch ends
+            // the loop when Close clears the DALs during a run.
             try
             {
                 foreach (EEWizDAL dal in exportSelection.dals.Values)
                 {
-                    ExecuteDALFunction.ProcessEmails(mapiTrees, destFolder, fromDate, toDate, owner, skipOwnership, organization,
-                        dal, options.ClearEmailFlag, createFolder, mainForm, processEmails);
+                    try
+                    {
+                        ExecuteDALFunction.ProcessEmails(mapiTrees, destFolder, fromDate, toDate, owner, skipOwnership, organization,
+                            dal, options.ClearEmailFlag, createFolder, mainForm, processEmails);
+                    }
+                    catch (Exception ex)
+                    {
+                        processError = ex;
+                    }
                 }
             }
             catch
@@ -145,6 +156,10 @@ namespace MArcImportExport.PSTImport
                 // DALs remain.
                 exportSelection.dals.Clear();
                 this.UpdateProgressComplete();
+                if (processError != null)
+                {
+                    LANDETRO.Common.Win.Localization.MessageBox.Show(this, processError.Message, Properties.Resources.Caption_ImportProgress, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
             catch
             {
@@ -189,7 +204,9 @@ namespace MArcImportExport.PSTImport
         /// </summary>
         private void UpdateProgressComplete()
         {
-            UpdateStatistics(processEmails.status_counter);
+            // processEmails is null when StartProcess failed before creating it.
+            if (processEmails != null)
+                UpdateStatistics(processEmails.status_counter);
             if (options.rbtnImportPath.Checked)
             {
                 btnViewFiles.Enabled = true;
@@ -246,9 +263,9 @@ namespace MArcImportExport.PSTImport
 
         private void btnViewFiles_Click(object sender, EventArgs e)
         {
-            // The button is shown only for the path option, so this opens the chosen folder
-            // through the shell.
-            Process.Start(options.txtPath.Text);
+            // The button is shown only for the path option; this opens the folder the run wrote
+            // to through the shell.
+            Process.Start(destFolder);
         }
         #endregion
         #endregion

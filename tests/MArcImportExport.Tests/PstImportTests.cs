@@ -135,6 +135,30 @@ namespace MArcImportExport.Tests
         }
 
         [Fact]
+        public void AFailingPstIsReportedAndTheNextOneStillImports()
+        {
+            Ui.Run(() =>
+            {
+                string folder = Host.NewFolder();
+                string dest = Directory.CreateDirectory(Path.Combine(folder, "out")).FullName;
+                string gone = Mail.Pst(folder, "gone", "Inbox/x.eml", Mail.Eml("Gone", Recent));
+                Host host = new Host();
+                UCMasterWizardPage wizard = OpenWithPst(host, gone);
+                Ui.ChooseFile(SamplePst(folder));
+                Ui.Click(wizard, "btnAdd");
+                File.Delete(gone);
+                host.Next();
+                SetOptions(wizard, dest);
+                Func<string> shown = Ui.ClickWhenShown("OK");
+                host.Next();
+                host.WaitForFinish();
+
+                Assert.Equal("2/1/0", Counts(wizard));
+                Assert.Contains("gone.pst", shown());
+            });
+        }
+
+        [Fact]
         public void RemovingTheOnlyPstDisablesNextAndReleasesTheFile()
         {
             Ui.Run(() =>
