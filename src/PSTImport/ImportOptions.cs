@@ -162,8 +162,11 @@ namespace MArcImportExport.PSTImport
                 // resolves, whenever the directory box is unchecked and the owner resolves.
                 this.txtOwner.Text = exchangeData.email;
                 this.txtOwner.Tag = exchangeData.userGuid;
-                // Email and GUID are copied before the data object is disposed.
-                exchangeData.Dispose();
+                // Email and GUID are copied before the data objects are disposed.
+                foreach (ExchangeData data in list)
+                {
+                    data.Dispose();
+                }
             }
 			ValidateControl();
 		}
@@ -310,6 +313,7 @@ namespace MArcImportExport.PSTImport
 			{
 				this.panel1.Enabled = true;
 			}
+			ValidateControl();
 		}
 
 		private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -290,6 +290,24 @@ namespace MArcImportExport.Tests
             });
         }
 
+        [Fact]
+        public void SwitchingBetweenThePickupAndAnEmptyFolderOptionRevalidates()
+        {
+            Ui.Run(() =>
+            {
+                Host host = new Host();
+                UCMasterWizardPage wizard = OpenWithPst(host, SamplePst(Host.NewFolder()));
+                host.Next();
+                ImportOptions options = SetOptions(wizard, "");
+                Assert.Equal("< Back Next >(off) Cancel", host.Buttons);
+
+                options.rbtnImportArchiver.Checked = true;
+                Assert.Equal("< Back Next > Cancel", host.Buttons);
+                options.rbtnImportPath.Checked = true;
+                Assert.Equal("< Back Next >(off) Cancel", host.Buttons);
+            });
+        }
+
         private static string ManyMessages(string folder, int count)
         {
             return Mail.Pst(folder, "many", Enumerable.Range(0, count)
