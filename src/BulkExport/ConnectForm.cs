@@ -97,8 +97,8 @@ namespace MArcImportExport.BulkExport
                     serviceConnect.LogOnUsingCurrentUser = false;
                     parentWizard.Settings.BETConnectFormUserName = txtUsername.Text;
                     // A name such as corp\jsmith is split at the first backslash into Domain corp
-                    // and Username jsmith. Only the user name is written to settings here; the
-                    // password is not.
+                    // and Username jsmith; a name without one clears the domain of an earlier
+                    // check. Only the user name is written to settings here; the password is not.
                     if (txtUsername.Text.Contains("\\"))
                     {
                         int sIndex = txtUsername.Text.IndexOf("\\");
@@ -109,6 +109,7 @@ namespace MArcImportExport.BulkExport
                     }
                     else
                     {
+                        serviceConnect.Domain = string.Empty;
                         serviceConnect.Username = txtUsername.Text;
                     }
                     serviceConnect.Password = txtPassword.Text;
@@ -147,12 +148,12 @@ namespace MArcImportExport.BulkExport
         }
 
         /// <summary>
-        /// Any edit to the URL requires a new check. Verify needs non-empty text, and Back and Next
-        /// are disabled.
+        /// Any edit to the URL requires a new check. Verify needs non-empty text and no check
+        /// running, and Back and Next are disabled.
         /// </summary>
         private void Event_cmbURL_TextChanged(object sender, EventArgs e)
         {
-            btnVerify.Enabled = (!string.IsNullOrEmpty(cmbURL.Text));
+            btnVerify.Enabled = (!string.IsNullOrEmpty(cmbURL.Text)) && !bwConnectionCheck.IsBusy;
             parentWizard.OnWizardButtonChangeEvent(this, new WizardButtonChangeEventArgs(new WizardButtons(WizardButton.BackDisabled, WizardButton.NextDisabled, WizardButton.CancelEnabled)));
         }
 
@@ -214,7 +215,7 @@ namespace MArcImportExport.BulkExport
         {
             try
             {
-                urlList = parentWizard.Settings.BETConnectFormURLList;
+                urlList = parentWizard.Settings.BETConnectFormURLList ?? new MArcURLs();
                 if (urlList != null && urlList.ListOfUrls.Count != 0)
                 {
                     cmbURL.Items.Clear();
@@ -284,11 +285,11 @@ namespace MArcImportExport.BulkExport
                     {
                         lblVerify.Text = Properties.Resources.OK;
                         //Add it to the Url list if connection verify is successful
-                        if (!urlList.ListOfUrls.Exists(url => url == cmbURL.Text))
+                        if (!urlList.ListOfUrls.Exists(url => url == serviceConnect.ArchiverUrl))
                         {
-                            urlList.ListOfUrls.Add(cmbURL.Text);
+                            urlList.ListOfUrls.Add(serviceConnect.ArchiverUrl);
                         }
-                        urlList.LatestURL = cmbURL.Text;
+                        urlList.LatestURL = serviceConnect.ArchiverUrl;
                         parentWizard.Settings.BETConnectFormURLList = urlList;                       
                         BulkExportMasterControl bulkExportMasterControl = parentWizard as BulkExportMasterControl;
                         if(bulkExportMasterControl!=null)

@@ -132,7 +132,13 @@ namespace MArcImportExport.BulkExport
 
         private void bwLoad_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            if (!e.Cancelled)
+            if (e.Error != null)
+            {
+                // A failed load is reported and leaves the list empty.
+                archiveStores = new List<ConnectionName>();
+                LANDETRO.Common.Win.Localization.MessageBox.Show(this, e.Error.Message, MArcImportExport.Properties.Resources.FrmImportExport, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            else if (!e.Cancelled)
             {
                 dgvArchiveStores.DataSource = archiveStores;
                 // Columns are addressed by the names generated from the bound type.
@@ -156,7 +162,7 @@ namespace MArcImportExport.BulkExport
                     }
                 }
             }
-            // Controls are re-enabled whether or not the load was cancelled.
+            // Controls are re-enabled whether the load succeeded, failed or was cancelled.
             Cursor = Cursors.Default;
             txtFilter.Enabled = true;
             dgvArchiveStores.Enabled = true;

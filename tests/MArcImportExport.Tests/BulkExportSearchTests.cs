@@ -115,6 +115,14 @@ namespace MArcImportExport.Tests
                 Assert.Equal("< Back(off) Next > Cancel", host.Buttons);
                 Assert.Contains(server.Url, host.Window.wizard.Settings.BETConnectFormURLList.ListOfUrls);
                 Assert.Equal(server.Url, host.Window.wizard.Settings.BETConnectFormURLList.LatestURL);
+
+                // An edit of the URL while a check runs leaves Verify off until the check ends.
+                ConnectForm page = host.Window.wizard.Controls.OfType<ConnectForm>().Single();
+                Button verify = Ui.Get<Button>(page, "btnVerify");
+                verify.PerformClick();
+                Ui.Get<ComboBox>(page, "cmbURL").Text = server.Url + "/";
+                Assert.False(verify.Enabled);
+                Ui.WaitFor(() => verify.Enabled);
             });
         }
 
@@ -132,6 +140,39 @@ namespace MArcImportExport.Tests
                 Func<string> unreachable = Ui.ClickWhenShown("OK");
                 Assert.Equal(Resources.Failed, Connect(new Host(), "http://127.0.0.1:1"));
                 Assert.NotNull(unreachable());
+
+                // A plain name checked after a domain-qualified one is sent without that domain.
+                Host host = new Host();
+                Assert.Equal(Resources.OK, Connect(host, server.Url, @"EXAMPLE\bob", "secretB"));
+                ConnectForm page = host.Window.wizard.Controls.OfType<ConnectForm>().Single();
+                Ui.Get<TextBox>(page, "txtUsername").Text = "carol";
+                Ui.Get<TextBox>(page, "txtPassword").Text = "secretC";
+                Ui.Click(page, "btnVerify");
+                Assert.Equal(string.Empty, page.BulkExporter.ConnectionDetails.Domain);
+                Ui.WaitFor(() => Ui.Get<Button>(page, "btnVerify").Enabled);
+            });
+        }
+
+        [Fact]
+        public void AStoreListTheServerCannotGiveIsReported()
+        {
+            Ui.Run(() =>
+            {
+                Advanced page;
+                using (ArchiveServer stopped = new ArchiveServer())
+                {
+                    page = OpenSearch<Advanced>(new Host(), stopped.Url, "rdbAdvSearch");
+                }
+                string caption = null;
+                Ui.WhenShown(form => !(form is FrmArchiveStores), form => { caption = form.Text; form.Close(); });
+                Ui.WhenShown(form => form is FrmArchiveStores, form =>
+                {
+                    Ui.Get<TextBox>(form, "txtFilter").Text = "Main";
+                    Ui.Click(form, "btnCancel");
+                }, () => Application.OpenForms.OfType<FrmArchiveStores>().Any(form => Ui.Get<TextBox>(form, "txtFilter").Enabled));
+                Ui.Get<RadioButton>(page, "rbSelectiveArchiveStores").Checked = true;
+                Ui.ClickLink(page, "lblArchiveStores");
+                Assert.Equal(Resources.FrmImportExport, caption);
             });
         }
 
