@@ -107,16 +107,17 @@ namespace MArcImportExport.BulkExport
                     if (strCookie.Contains(".ASPXAUTH"))
                     {
                         // For example, ".ASPXAUTH=ABC" gives "ABC" as the value stored for
-                        // LocationUrl.
-                        string[] split = strCookie.Split('=');
+                        // LocationUrl; an '=' in the value is kept.
+                        string[] split = strCookie.Split(new char[] { '=' }, 2);
                         InternetSetCookie(locationUrl.ToString(), ".ASPXAUTH", split[1]);
                     }
                     // aticket travels as an extra request header instead. For example,
-                    // "aticket=XYZ" becomes "aticket: XYZ" plus a newline. Only the last match is
-                    // kept.
+                    // "aticket=XY==" becomes "aticket: XY==" plus a newline: only the first '='
+                    // is replaced. Only the last match is kept.
                     if (strCookie.Contains("aticket"))
                     {
-                        cookieString = string.Format("{0}{1}", strCookie.Trim().Replace("=", ": "), System.Environment.NewLine);
+                        string[] ticket = strCookie.Trim().Split(new char[] { '=' }, 2);
+                        cookieString = string.Format("{0}: {1}{2}", ticket[0], ticket[1], System.Environment.NewLine);
                     }
                 }                
             }
