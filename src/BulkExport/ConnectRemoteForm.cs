@@ -35,6 +35,7 @@ namespace MArcImportExport.BulkExport
         private UpdateUI updateUI;
         private bool populateMNamesFlag;
         private Thread machineThread;
+        private string registeredMachineName;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.GroupBox groupBox1;
@@ -140,8 +141,8 @@ namespace MArcImportExport.BulkExport
         {
             try
             {
-                // While set, the click and selection handlers neither start another search nor
-                // enable Verify.
+                // While set, the click, selection and text handlers neither start another search
+                // nor enable Verify.
                 populateMNamesFlag = true;
                 List<string> machineNames = new List<string>();
                 object[] machineArgs = new object[1];
@@ -184,16 +185,15 @@ namespace MArcImportExport.BulkExport
             }
             catch (Exception ex)
             {
-                // The error goes to the UI thread as a "MessageBox" element.
+                populateMNamesFlag = false;
+                // The error and its cause go to the UI thread as one "MessageBox" element.
                 string element = "MessageBox";
                 object[] messageArgs = new object[4];
-                messageArgs[0] = MArcImportExport.Properties.Resources.Error_MachineListFailed;
+                messageArgs[0] = string.Format("{0}{1}Error {2}", MArcImportExport.Properties.Resources.Error_MachineListFailed, Environment.NewLine, ex.Message);
                 messageArgs[1] = MArcImportExport.Properties.Resources.Caption_BET_MAInstallationSelect;
                 messageArgs[2] = MessageBoxButtons.OK;
                 messageArgs[3] = MessageBoxIcon.Hand;
                 Invoke2(updateUI, new object[] { element, messageArgs });
-
-                LANDETRO.Common.Win.Localization.MessageBox.Show(this, string.Format("Error {0}", ex.Message), "Archiver Import/Export", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 
@@ -213,6 +213,9 @@ namespace MArcImportExport.BulkExport
         {
             if (!populateMNamesFlag)
             {
+                // Set before the "Loading" text below, which the text handler would otherwise take
+                // as a typed name.
+                populateMNamesFlag = true;
                 btnVerify.Enabled = false;
                 cmbMachineNames.Items.Clear();
                 cmbMachineNames.Text = MArcImportExport.Properties.Resources.ComboBox_Loading;
@@ -231,11 +234,27 @@ namespace MArcImportExport.BulkExport
             if (!string.IsNullOrEmpty(cmbMachineNames.Text) || cmbMachineNames.SelectedItem != null)
             {
                 string machineName = cmbMachineNames.SelectedItem != null ? cmbMachineNames.SelectedItem.ToString() : cmbMachineNames.Text;
-                // The application config is applied before the per-machine client types from the
-                // data file.
-                RemotingConfiguration.Configure(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, true);
-                // The relative path is resolved against the current working directory.
-                LoadRemotingWellKnownClientTypeEntries("Data\\Remoting.config", machineName);
+                // The application config is applied once, before the per-machine client types from
+                // the data file. A machine's types are registered once; the types of another machine
+                // cannot be registered over them in this process, and that error is shown.
+                if (!string.Equals(machineName, registeredMachineName))
+                {
+                    try
+                    {
+                        if (registeredMachineName == null)
+                        {
+                            RemotingConfiguration.Configure(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, true);
+                        }
+                        // The data file is taken from the program's folder.
+                        LoadRemotingWellKnownClientTypeEntries(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data\\Remoting.config"), machineName);
+                        registeredMachineName = machineName;
+                    }
+                    catch (RemotingException ex)
+                    {
+                        LANDETRO.Common.Win.Localization.MessageBox.Show(this, ex.Message, MArcImportExport.Properties.Resources.Caption_BET_MAInstallationSelect, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        return;
+                    }
+                }
                 // Next is enabled only if configuration and registration did not throw.
                 parentWizard.OnWizardButtonChangeEvent(this, new WizardButtonChangeEventArgs(new WizardButtons(WizardButton.BackDisabled, WizardButton.NextEnabled, WizardButton.CancelEnabled)));
             }
@@ -260,7 +279,8 @@ namespace MArcImportExport.BulkExport
 
         private void Event_cmbMachineNames_SelectedValueChanged(object sender, EventArgs e)
         {
-            // Ignored during loading so the "Loading" text cannot enable Verify.
+            // Also handles typed text. Ignored during loading so the "Loading" text cannot enable
+            // Verify.
             if (!populateMNamesFlag)
             {
                 btnVerify.Enabled = !string.IsNullOrEmpty(cmbMachineNames.Text);
@@ -318,6 +338,7 @@ namespace MArcImportExport.BulkExport
             this.cmbMachineNames.FormattingEnabled = true;
             this.cmbMachineNames.Name = "cmbMachineNames";
             this.cmbMachineNames.SelectedValueChanged += new System.EventHandler(this.Event_cmbMachineNames_SelectedValueChanged);
+            this.cmbMachineNames.TextChanged += new System.EventHandler(this.Event_cmbMachineNames_SelectedValueChanged);
             this.cmbMachineNames.Click += new System.EventHandler(this.Event_cmbMachineNames_Click);
             // 
             // lblVerify
