@@ -129,7 +129,15 @@ namespace MArcImportExport.ExchangeImport
           {
               return null;
           }
-          return Invoke(method, args);
+          try
+          {
+              return Invoke(method, args);
+          }
+          catch (InvalidOperationException) when (IsDisposed || Disposing)
+          {
+              // The page closed after the check above.
+              return null;
+          }
       }
 
       private void VerifyExchangeCredentials()
@@ -165,6 +173,12 @@ namespace MArcImportExport.ExchangeImport
           // The URL is rebuilt before validating because the Exchange Online check reads
           // txtServerURL.
           chkSSL_CheckedChanged(sender, e);
+          // Edited credentials must be verified again; Exchange Online has no verification.
+          if (sender != txtServer && rdbCred.Checked && GetSelectedVersion() != ExchangeVersionType.ExchOnline)
+          {
+              lblVerify.Text = string.Empty;
+              parentWizard.OnWizardButtonChangeEvent(this, new WizardButtonChangeEventArgs(new WizardButtons(WizardButton.BackDisabled, WizardButton.NextDisabled, WizardButton.CancelEnabled)));
+          }
           ValidateExchangeDetails();
       }
 
@@ -610,8 +624,9 @@ namespace MArcImportExport.ExchangeImport
            {
                ExportDebugOut.Debug("MAPI Not Found");
                rdbCurrentUser.Enabled = false;
-               // This raises rdb_CheckedChanged while enableMapiOption still holds its default,
-               // since the field is assigned only after this method returns.
+               // Cleared before the line below, which raises rdb_CheckedChanged, so SetFormControls
+               // does not enable the option again.
+               enableMapiOption = false;
                rdbCred.Checked = true;
                return false;
            }
