@@ -65,57 +65,68 @@ namespace MArcImportExport.ExchangeImport
                 allUsers = ADHelper.GetAllMailUsers();
             }
             
-            foreach(ExchangeData data in allUsers)
+            try
             {
-                // Checked before and after each connection, because one connection can take long.
-                if (_stop) // user clicks Cancel
-                    break;
+                foreach(ExchangeData data in allUsers)
+                {
+                    // Checked before and after each connection, because one connection can take long.
+                    if (_stop) // user clicks Cancel
+                        break;
 
-                EEWizDAL dal = null;
-                Tree tree = null;
-                try
-                {
-                    this.Invoke(new UpdateNoticeDelegate(UpdateNotice), string.Format(Resources.ConnectingTo, data.email));
-                    mailboxSelection.ConnectDALGetTree(data, out dal, out tree);
-                }
-                catch (Exception)
-                {
-                    if (!_stop)
+                    EEWizDAL dal = null;
+                    Tree tree = null;
+                    try
                     {
-                        // ConnectingTo fills {0} with the email; " {1}" is appended for
-                        // Resources.Failed.
-                        this.Invoke(new UpdateNoticeDelegate(UpdateNotice), String.Format(Resources.ConnectingTo + " {1}", data.email, Resources.Failed));
-                        // Keeps the failure text visible for a second before the next notice
-                        // replaces it.
-                        Thread.Sleep(1000);
+                        this.Invoke(new UpdateNoticeDelegate(UpdateNotice), string.Format(Resources.ConnectingTo, data.email));
+                        mailboxSelection.ConnectDALGetTree(data, out dal, out tree);
                     }
+                    catch (Exception)
+                    {
+                        if (!_stop)
+                        {
+                            // ConnectingTo fills {0} with the email; " {1}" is appended for
+                            // Resources.Failed.
+                            this.Invoke(new UpdateNoticeDelegate(UpdateNotice), String.Format(Resources.ConnectingTo + " {1}", data.email, Resources.Failed));
+                            // Keeps the failure text visible for a second before the next notice
+                            // replaces it.
+                            Thread.Sleep(1000);
+                        }
+                    }
+
+                    if (_stop) // user clicks Cancel
+                    {
+                        // A connection made while Cancel was clicked belongs to no one yet.
+                        if (dal != null)
+                            dal.UnInit();
+                        break;
+                    }
+
+                    // Only mailboxes that produced both a dal and a tree are added; failed ones are
+                    // skipped.
+                    if (dal != null && tree != null)
+                        this.Invoke(new AddTreeDelegate(AddTree), dal, tree);
+
                 }
 
-                if (_stop) // user clicks Cancel
-                    break;
-
-                // Only mailboxes that produced both a dal and a tree are added; failed ones are
-                // skipped.
-                if (dal != null && tree != null)
-                    this.Invoke(new AddTreeDelegate(AddTree), dal, tree);
-
+                if (!_stop)
+                    this.Invoke(new UpdateNoticeDelegate(UpdateNotice), string.Empty);
             }
-
-            if (!_stop)
-                this.Invoke(new UpdateNoticeDelegate(UpdateNotice), string.Empty);
-
-            // 0nce we are done getting the Tree for each mailbox listed, we need to dispose the ExchangeDatas,
-            // which hold the delegate credentials; otherwise, the box will stay associated and the process will be locked down for a long time.
-            foreach (ExchangeData data in allUsers)
+            finally
             {
-                data.Dispose();
+                // 0nce we are done getting the Tree for each mailbox listed, we need to dispose the ExchangeDatas,
+                // which hold the delegate credentials; otherwise, the box will stay associated and the process will be locked down for a long time.
+                foreach (ExchangeData data in allUsers)
+                {
+                    data.Dispose();
+                }
+                allUsers = null;
             }
-            allUsers = null;
         }
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            this.DialogResult = DialogResult.OK;
+            // A failure in the worker makes the listing fail, whatever was added before it.
+            this.DialogResult = e.Error == null ? DialogResult.OK : DialogResult.Abort;
             Close();
         }
 
@@ -145,6 +156,7 @@ namespace MArcImportExport.ExchangeImport
             GetAllMailboxes gam = new GetAllMailboxes();
             gam.mailboxSelection = ms;
             DialogResult result = gam.ShowDialog();
+            gam.Dispose();
             // No mailbox listed counts as failure, whatever the dialog result.
             if (gam.mailboxSelection.TreeViewCount <= 0)
                 return false;
