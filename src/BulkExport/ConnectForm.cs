@@ -216,7 +216,7 @@ namespace MArcImportExport.BulkExport
             try
             {
                 urlList = parentWizard.Settings.BETConnectFormURLList ?? new MArcURLs();
-                if (urlList != null && urlList.ListOfUrls.Count != 0)
+                if (urlList.ListOfUrls.Count != 0)
                 {
                     cmbURL.Items.Clear();
                     cmbURL.Items.AddRange(urlList.ListOfUrls.ToArray());
