@@ -327,6 +327,8 @@ namespace MArcImportExport.Tests
                 host.Next();
 
                 Label paused = Ui.Get<Label>(wizard, "lbPause");
+                // Cancel can pause only a run that has begun.
+                Ui.WaitFor(() => Ui.Get<Label>(wizard, "lbExported").Text != "0");
                 bool sawPause = false;
                 Ui.ClickWhenShown("No", () => sawPause = paused.Visible);
                 host.Click(2);

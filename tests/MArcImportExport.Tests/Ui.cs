@@ -62,6 +62,10 @@ namespace MArcImportExport.Tests
                         {
                             form.Dispose();
                         }
+                        // Mono's finalizers free native drawing objects: they run here, while the
+                        // Windows Forms thread draws nothing.
+                        GC.Collect();
+                        GC.WaitForPendingFinalizers();
                         done.Set();
                     }
                 });
