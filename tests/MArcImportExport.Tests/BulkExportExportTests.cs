@@ -221,9 +221,9 @@ namespace MArcImportExport.Tests
                 Ui.ClickWhenShown("Yes");
                 host.Click(2);
                 Assert.Null(host.Window.wizard);
-                System.Threading.Thread.Sleep(500);
+                Ui.Pump(500);
                 int written = Files(dest).Length;
-                System.Threading.Thread.Sleep(500);
+                Ui.Pump(500);
                 Assert.InRange(written, 0, 104);
                 Assert.Equal(written, Files(dest).Length);
             });
