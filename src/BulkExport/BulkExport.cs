@@ -15,14 +15,14 @@ using MessageBox = LANDETRO.Common.Win.Localization.MessageBox;
 
 namespace MArcImportExport.BulkExport
 {
-    #region MAiLBoX <<>> UserControl
+    #region MailBox UserControl
 
     /// <summary>
     /// Page where the user selects the mailboxes and views the search results of the archive
     /// </summary>
     public class MailBox : UserControl
     {
-        #region CoNsTaNtS
+        #region Constants
 
         private const string MessageIdColumnName = "MessageID";
         private const string DatabaseIdColumnName = "DatabaseID";
@@ -36,7 +36,7 @@ namespace MArcImportExport.BulkExport
 
         #endregion
 
-        #region MeMbEr VaRiAbLeS
+        #region Member Variables
 
         private List<User> users;
         private UCMasterWizardPage parent;
@@ -55,7 +55,7 @@ namespace MArcImportExport.BulkExport
 
         #endregion
 
-        #region CoNsTrUcToRs
+        #region Constructors
 
         /// <summary>
         /// Initialise a new instance of the MailBox class
@@ -78,7 +78,7 @@ namespace MArcImportExport.BulkExport
         }
         #endregion
 
-        #region PrOpErTiEs
+        #region Properties
 
         /// <summary>
         /// Private instance of a message dialog for user mailboxes
@@ -99,7 +99,7 @@ namespace MArcImportExport.BulkExport
 
         #endregion
 
-        #region eVeNt HaNdLeRs
+        #region Event Handlers
 
         /// <summary>
         /// Click event for the Find button. This will invoke background process to perform search
@@ -651,7 +651,7 @@ namespace MArcImportExport.BulkExport
 
         #endregion
 
-        #region UtIlItY hElPeRs
+        #region Utility Helpers
         /// <summary>
         /// Displays tooltip for the selected range of the email in the mailbox textbox
         /// </summary>
@@ -675,7 +675,7 @@ namespace MArcImportExport.BulkExport
         }
         #endregion
 
-        #region DeSiGnEr
+        #region Designer
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.SplitContainer splitContainer1;
@@ -848,7 +848,7 @@ namespace MArcImportExport.BulkExport
     }
     #endregion
 
-    #region MArCURLs
+    #region MArcURLs
 
     /// <summary>
     /// Serializable list of the MArC Search URLs
@@ -856,7 +856,7 @@ namespace MArcImportExport.BulkExport
     [System.Xml.Serialization.XmlRoot("MArcURLs")]
     public class MArcURLs
     {
-        #region ConstructorS
+        #region Constructors
         /// <summary>
         /// Constructor
         /// </summary>
@@ -864,33 +864,33 @@ namespace MArcImportExport.BulkExport
         {
             // XmlSerializer needs this parameterless constructor. It starts with an empty list, so
             // a file without the list element still yields an empty list rather than null.
-            this.urLList = new List<string>();
+            this.urlList = new List<string>();
             this.latestURL = string.Empty;
         }
 
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="urLs">List of URLs</param>
+        /// <param name="urls">List of URLs</param>
         /// <param name="urlInUse">Current URL which is submitted by the user for connection</param>
-        public MArcURLs(List<string> urLs, string urlInUse)
+        public MArcURLs(List<string> urls, string urlInUse)
         {
             // The caller's list is stored as given, not copied, so later changes to it show up
             // here.
-            this.urLList = urLs;
+            this.urlList = urls;
             this.latestURL = urlInUse;
         }
         #endregion
 
-        #region PropertieS
+        #region Properties
         /// <summary>
         /// Gets or Sets Arrary Off URL
         /// </summary>
         [System.Xml.Serialization.XmlArray("MArcURLList")]
         public List<string> ListOfUrls
         {
-            get { return this.urLList; }
-            set { this.urLList = value; }
+            get { return this.urlList; }
+            set { this.urlList = value; }
         }
 
         /// <summary>
@@ -904,10 +904,10 @@ namespace MArcImportExport.BulkExport
         }
         #endregion
 
-        #region MeMbEr VaRiAbLeS
-        List<string> urLList;
+        #region Member Variables
+        List<string> urlList;
         string latestURL;
-        const string CATEGORY = "URlList";
+        const string CATEGORY = "URLList";
         #endregion
     }
     #endregion
