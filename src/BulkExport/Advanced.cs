@@ -41,8 +41,7 @@ namespace MArcImportExport.BulkExport
         private const string CATEGORY = "BET_AdvancedSearch";
 
         /// <summary>
-        /// This is the hits per page sent to the server. The page count in the completion handler
-        /// also divides by 100, so both must change together.
+        /// This is the hits per page sent to the server and the page size of the pager.
         /// </summary>
         private const int PAGESIZE = 100;
         private int pageNo = 1;
@@ -1306,11 +1305,9 @@ namespace MArcImportExport.BulkExport
                     }
                     else
                     {
-                        // Page count is the ceiling of HitCount / 100. For example, 250 hits give
-                        // 3 pages, 300 give exactly 3, and 100 give 1. The literal 100 must stay
-                        // equal to PAGESIZE, or the pager and HitOffset will disagree about where
-                        // pages start.
-                        this.pageNavResults.Pages = (this.bulkExport.HitCount % 100) == 0 ? (int)(this.bulkExport.HitCount / 100) : (int)(this.bulkExport.HitCount / 100) + 1;
+                        // Page count is the ceiling of HitCount / PAGESIZE. For example, 250 hits
+                        // give 3 pages, 300 give exactly 3, and 100 give 1.
+                        this.pageNavResults.Pages = (this.bulkExport.HitCount % PAGESIZE) == 0 ? (int)(this.bulkExport.HitCount / PAGESIZE) : (int)(this.bulkExport.HitCount / PAGESIZE) + 1;
                     }
 
                     // Enable the controls

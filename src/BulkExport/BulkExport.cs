@@ -29,8 +29,7 @@ namespace MArcImportExport.BulkExport
         private const string ItemTypeColumnName = "ItemType";
         private const string CATEGORY = "BET_MailboxSearch";
         /// <summary>
-        /// One page of search hits. The page count arithmetic in RunWorkerCompleted repeats this
-        /// value as a literal.
+        /// One page of search hits.
         /// </summary>
         private const int PAGESIZE = 100;
 
@@ -361,11 +360,9 @@ namespace MArcImportExport.BulkExport
                     }
                     else
                     {
-                        // Number of pages is the hit count divided by 100, rounded up. For
-                        // example, 250 hits give 3 pages and 200 hits give 2. The literal 100 must
-                        // stay equal to PAGESIZE, or the navigator will disagree with the offsets
-                        // requested in the Find handler.
-                        pageNavResults.Pages = bulkExport.HitCount % 100 == 0 ? (int)(bulkExport.HitCount / 100) : ((int)(bulkExport.HitCount / 100) + 1);
+                        // Number of pages is the hit count divided by PAGESIZE, rounded up. For
+                        // example, 250 hits give 3 pages and 200 hits give 2.
+                        pageNavResults.Pages = bulkExport.HitCount % PAGESIZE == 0 ? (int)(bulkExport.HitCount / PAGESIZE) : ((int)(bulkExport.HitCount / PAGESIZE) + 1);
                     }
 
                     // Enable page navigator
