@@ -281,8 +281,7 @@ namespace MArcImportExport.BulkExport
         private void Event_sc_ControlChanged(object sender, SearchControlEventsArgs e)
         {
             Panel panel = (Panel)((SearchControl)sender).Host;
-            SearchControlAction action = ((SearchControlEventsArgs)e).Action;
-            switch (action)
+            switch (e.Action)
             {
                 case SearchControlAction.Add:
                     this.AddSearchControl(panel);
@@ -1210,8 +1209,7 @@ namespace MArcImportExport.BulkExport
 
                 if (param != null)
                 {
-                    // This is Guid.Empty. Find overwrites it through its out parameter.
-                    Guid seqGuid = new Guid();
+                    Guid seqGuid;
 
                     #region Start the search
                     try
@@ -1244,14 +1242,10 @@ namespace MArcImportExport.BulkExport
                     #region catch WebException
                     catch (System.Net.WebException)
                     {
-                        string msg = string.Empty;
-
                         // The worker thread gets the UI culture before reading Resources, so the
                         // connection error text is in the user's language.
                         Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(this.cultureName);
-                        msg = string.Format(Resources.Error_URLConnectionFailed, this.bulkExport.ConnectionDetails.ArchiverUrl);
-
-                        e.Result = msg;
+                        e.Result = string.Format(Resources.Error_URLConnectionFailed, this.bulkExport.ConnectionDetails.ArchiverUrl);
                         // Zeroing HitCount makes the completion handler take the no-result branch
                         // and show the stored message.
                         this.bulkExport.HitCount = 0;

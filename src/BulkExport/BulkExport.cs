@@ -270,7 +270,7 @@ namespace MArcImportExport.BulkExport
             // firstTimeLoading is cleared in the constructor, so every text change after
             // construction counts as new criteria. The next completed search then jumps the
             // navigator back to page 1.
-            searchCriteriaChanged = firstTimeLoading ? false : true;
+            searchCriteriaChanged = !firstTimeLoading;
         }
 
         /// <summary>
@@ -281,8 +281,6 @@ namespace MArcImportExport.BulkExport
             try
             {
                 Guid seqGuid;
-                // This value is overwritten by the out argument of Find.
-                seqGuid = new Guid();
 
                 SearchOptions searchOpt = e.Argument as SearchOptions;
                 ConnectionName[] archiveStores = bulkExport.GetArchiveStoresList();
@@ -309,13 +307,11 @@ namespace MArcImportExport.BulkExport
             }
             catch (WebException)
             {
-                string w_error = string.Empty;
                 // The worker thread does not share the UI thread's culture. It is set from the
                 // name captured in the constructor so the error text comes from the same localized
                 // resources.
                 System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(cultureName);
-                w_error = string.Format(Resources.Error_URLConnectionFailed, bulkExport.ConnectionDetails.ArchiverUrl);
-                e.Result = w_error;
+                e.Result = string.Format(Resources.Error_URLConnectionFailed, bulkExport.ConnectionDetails.ArchiverUrl);
                 // Zero hits sends the completed handler down the no-results path, which shows the
                 // error held in e.Result.
                 bulkExport.HitCount = 0;

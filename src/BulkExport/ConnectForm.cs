@@ -74,7 +74,7 @@ namespace MArcImportExport.BulkExport
         private void Event_rdbAnotherUserAccount_CheckedChanged(object sender, EventArgs e)
         {
             pnlConnectBulkCredentials.Enabled = rdbAnotherUserAccount.Checked;
-            parentWizard.Settings.BETConnectFormCurrentLoggedInUser = (rdbAnotherUserAccount.Checked) ? false : true;
+            parentWizard.Settings.BETConnectFormCurrentLoggedInUser = !rdbAnotherUserAccount.Checked;
             DisableNextButton(sender);
         }
 
@@ -238,8 +238,7 @@ namespace MArcImportExport.BulkExport
             // check start a new session. An exception thrown here arrives in e.Error of the
             // completion handler.
             bulkExport.cookieContainer = null;
-            string result = bulkExport.VerifyConnectionToSearch();
-            e.Result = result;
+            e.Result = bulkExport.VerifyConnectionToSearch();
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace MArcImportExport.BulkExport
                     {
                         for (int i = 0; i < names.Count; i++)
                         {
-                            comboBox.Items.Add(names[i].ToString());
+                            comboBox.Items.Add(names[i]);
                         }
                         comboBox.Sorted = true;
                     }
@@ -149,8 +149,7 @@ namespace MArcImportExport.BulkExport
 
                 // With a null root the searcher uses the current domain.
                 DirectorySearcher searcher = new DirectorySearcher((DirectoryEntry)null);
-                string filter = "(objectCategory=computer)";
-                searcher.Filter = filter;
+                searcher.Filter = "(objectCategory=computer)";
 
                 string machineName;
                 foreach (SearchResult result in searcher.FindAll())
@@ -187,13 +186,12 @@ namespace MArcImportExport.BulkExport
             {
                 populateMNamesFlag = false;
                 // The error and its cause go to the UI thread as one "MessageBox" element.
-                string element = "MessageBox";
                 object[] messageArgs = new object[4];
                 messageArgs[0] = string.Format("{0}{1}Error {2}", MArcImportExport.Properties.Resources.Error_MachineListFailed, Environment.NewLine, ex.Message);
                 messageArgs[1] = MArcImportExport.Properties.Resources.Caption_BET_MAInstallationSelect;
                 messageArgs[2] = MessageBoxButtons.OK;
                 messageArgs[3] = MessageBoxIcon.Hand;
-                Invoke2(updateUI, new object[] { element, messageArgs });
+                Invoke2(updateUI, new object[] { "MessageBox", messageArgs });
             }
         }
 

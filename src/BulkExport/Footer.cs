@@ -56,9 +56,8 @@ namespace MArcImportExport.BulkExport
 			{
 				// A null value keeps the current pages. Any other array replaces them.
 				if (value == null) return;
-				Page[] pages = (Page[])value;
 				listPages.Clear();
-				foreach (Page page in pages)
+				foreach (Page page in value)
 					listPages.Add(page);
 			}
 		}

@@ -79,8 +79,7 @@ namespace MArcImportExport.BulkExport
             {
                 // Calling ParseUsers also rebuilds currentUserPositions and sets btnOk, so reading
                 // this property changes form state.
-                string lastUsedUsers = this.ParseUsers(this.SelectedUsers);
-                return lastUsedUsers;
+                return this.ParseUsers(this.SelectedUsers);
             }
         }
         #endregion

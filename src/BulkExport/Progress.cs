@@ -74,7 +74,7 @@ namespace MArcImportExport.BulkExport
         {
             Trace.WriteLine("UpdateUI()", CATEGORY);
 
-            int progressValue = Convert.ToInt32(downloadCountEventArgs.PercentageComplete);
+            int progressValue = downloadCountEventArgs.PercentageComplete;
 
             // ProgressBar.Value throws above Maximum (100), so the bar keeps its last value for
             // larger percentages while the labels below still show them.

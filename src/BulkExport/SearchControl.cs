@@ -250,7 +250,7 @@ namespace MArcImportExport.BulkExport
                 {
                     if (dtClauseParam != null)
                     {
-                        DateTime tempdate = Convert.ToDateTime(dtClauseParam.Value);
+                        DateTime tempdate = dtClauseParam.Value;
                         // Moves the picker and the range below up to the same day in 1980.
                         // Setting Text can raise ValueChanged, so reading this property may fire
                         // ControlChanged.

@@ -311,7 +311,7 @@ namespace MArcImportExport.BulkExport
             Trace.WriteLine("Event_bwSearch_DoWork - Start", CATEGORY);
             try
             {
-                Guid queryIDGuid = new Guid();
+                Guid queryIDGuid;
 
                 // Mailbox ids from RunWorkerAsync, or null for all mailboxes.
                 string[] users = e.Argument as string[];
@@ -340,12 +340,10 @@ namespace MArcImportExport.BulkExport
             }
             catch (WebException) // handle the service being offline
             {
-                string s = string.Empty;
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(this.cultureName);
-                s = string.Format(Properties.Resources.Error_URLConnectionFailed, bulkExport.ConnectionDetails.ArchiverUrl);
+                e.Result = string.Format(Properties.Resources.Error_URLConnectionFailed, bulkExport.ConnectionDetails.ArchiverUrl);
                 // The completed handler shows e.Result only when no hits came back, which HitCount
                 // = 0 below ensures.
-                e.Result = s;
                 this.bulkExport.HitCount = 0;
             }
             catch (Exception ex)
