@@ -218,7 +218,7 @@ namespace MArcImportExport.BulkExport
             
             this.dgvResults.Columns[ItemTypeColumnName].Visible = false;
 
-            UserDetails ud = null;
+            UserDetails userDetails = null;
             if (this.dgvResults.Rows.Count != 0)
             {
                 // Loop through rows and get the display name
@@ -227,13 +227,13 @@ namespace MArcImportExport.BulkExport
                     // The raw Sender and Recipients values are replaced in place by display names,
                     // with the alternative text as tooltip. This runs on every rebind, since rows
                     // come back raw from the table.
-                    ud = this.bulkExport.GetDisplayName(this.dgvResults.Rows[i].Cells[Resources.BET_Sender].Value.ToString());
-                    this.dgvResults.Rows[i].Cells[Resources.BET_Sender].Value = ud.DisplayName;
-                    this.dgvResults.Rows[i].Cells[Resources.BET_Sender].ToolTipText = ud.AltText;
+                    userDetails = this.bulkExport.GetDisplayName(this.dgvResults.Rows[i].Cells[Resources.BET_Sender].Value.ToString());
+                    this.dgvResults.Rows[i].Cells[Resources.BET_Sender].Value = userDetails.DisplayName;
+                    this.dgvResults.Rows[i].Cells[Resources.BET_Sender].ToolTipText = userDetails.AltText;
 
-                    ud = this.bulkExport.GetDisplayName(this.dgvResults.Rows[i].Cells[Resources.BET_Recipients].Value.ToString());
-                    this.dgvResults.Rows[i].Cells[Resources.BET_Recipients].Value = ud.DisplayName;
-                    this.dgvResults.Rows[i].Cells[Resources.BET_Recipients].ToolTipText = ud.AltText;
+                    userDetails = this.bulkExport.GetDisplayName(this.dgvResults.Rows[i].Cells[Resources.BET_Recipients].Value.ToString());
+                    this.dgvResults.Rows[i].Cells[Resources.BET_Recipients].Value = userDetails.DisplayName;
+                    this.dgvResults.Rows[i].Cells[Resources.BET_Recipients].ToolTipText = userDetails.AltText;
                 }
             }
         }
@@ -256,7 +256,7 @@ namespace MArcImportExport.BulkExport
         private void ShowDisplayNameToolTip(TextBoxRange selectedRange)
         {
             // One tooltip serves every click, so each click replaces the text it shows.
-            ToolTip tt = this.mailboxToolTip ?? (this.mailboxToolTip = new ToolTip());
+            ToolTip toolTip = this.mailboxToolTip ?? (this.mailboxToolTip = new ToolTip());
             MarcSearch.User currentUser = new MarcSearch.User();
         
             // positions is rebuilt by ParseUsers whenever the mailbox dialog returns users. A
@@ -265,11 +265,11 @@ namespace MArcImportExport.BulkExport
             {
                 currentUser = this.positions[selectedRange];
             
-                tt.AutomaticDelay = 150;
-                tt.ReshowDelay = 5000;
-                tt.ToolTipIcon = ToolTipIcon.Info;
-                tt.ToolTipTitle = currentUser.DisplayName;
-                tt.SetToolTip(this.txtMailbox, currentUser.Name);
+                toolTip.AutomaticDelay = 150;
+                toolTip.ReshowDelay = 5000;
+                toolTip.ToolTipIcon = ToolTipIcon.Info;
+                toolTip.ToolTipTitle = currentUser.DisplayName;
+                toolTip.SetToolTip(this.txtMailbox, currentUser.Name);
             }
         }
 
@@ -468,7 +468,7 @@ namespace MArcImportExport.BulkExport
                 // an earlier one. Only the last error found decides which message is shown, and
                 // the search runs only while it is still None.
                 SearchErrorType error = SearchErrorType.None;
-                double num = 0;
+                double parsedNumber = 0;
                 int folderSearchNumber = 0;
                 this.Cursor = Cursors.WaitCursor;
                 this.dgvResults.Cursor = Cursors.WaitCursor;
@@ -587,14 +587,14 @@ namespace MArcImportExport.BulkExport
                                 if (string.Equals(currSearchControl.ControlType.ToLowerInvariant(), "generic integer"))
                                 {
                                     // Integer criteria must be non-blank and parse as a double in
-                                    // the current culture. The parsed value in num is discarded,
-                                    // so this check only validates. Date criteria are not checked
-                                    // here.
+                                    // the current culture. The parsed value in parsedNumber is
+                                    // discarded, so this check only validates. Date criteria are
+                                    // not checked here.
                                     if (string.IsNullOrWhiteSpace(currSearchControl.QueryTextBoxText))
                                     {
                                         error = SearchErrorType.InvalidSearchCriteria;
                                     }
-                                    else if (!double.TryParse(currSearchControl.QueryTextBoxText, out num))
+                                    else if (!double.TryParse(currSearchControl.QueryTextBoxText, out parsedNumber))
                                     {
                                         error = SearchErrorType.InvalidSearchCriteria;
                                     }
@@ -755,7 +755,7 @@ namespace MArcImportExport.BulkExport
                                     {
                                         error = SearchErrorType.InvalidSearchCriteria;
                                     }
-                                    else if (!double.TryParse(currSearchControl.QueryTextBoxText, out num))
+                                    else if (!double.TryParse(currSearchControl.QueryTextBoxText, out parsedNumber))
                                     {
                                         error = SearchErrorType.InvalidSearchCriteria;
                                     }

@@ -189,14 +189,14 @@ namespace MArcImportExport.BulkExport
         /// </summary>
         private void Event_btnMailbox_Click(object sender, EventArgs e)
         {
-            // This local hides the cached frmUsers field. Each click gets its own dialog, disposed
-            // at the end of the using block.
-            using (FrmUsers frmUsers = new FrmUsers(bulkExport))
+            // Each click gets its own dialog, not the cached one, disposed at the end of the using
+            // block.
+            using (FrmUsers dialog = new FrmUsers(bulkExport))
             {
-                frmUsers.SelectedUsers = users;
-                if (frmUsers.ShowDialog(this) == DialogResult.OK)
+                dialog.SelectedUsers = users;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    users = frmUsers.SelectedUsers;
+                    users = dialog.SelectedUsers;
                     tbMailbox.Text = FrmUsers.ParseUsers(users, out positions);
                 }
             }
@@ -458,12 +458,12 @@ namespace MArcImportExport.BulkExport
             }
             // This range must equal a key that ParseUsers put in positions, or no tooltip is
             // shown. Keep these offsets in step with how ParseUsers builds its ranges.
-            TextBoxRange tbr = new TextBoxRange(
+            TextBoxRange selectedRange = new TextBoxRange(
                 (tbMailbox.SelectionStart == 0) ? 0 : (tbMailbox.SelectionStart + 1),
                 (tbMailbox.SelectionStart + tbMailbox.SelectionLength + 2)
                 );
             Cursor = Cursors.Default;
-            ShowDisplayNameToolTip(tbr);
+            ShowDisplayNameToolTip(selectedRange);
         }
 
         /// <summary>
@@ -651,7 +651,7 @@ namespace MArcImportExport.BulkExport
         private void ShowDisplayNameToolTip(TextBoxRange selectedRange)
         {
             // One tooltip serves every click, so each click replaces the text it shows.
-            ToolTip toolTip1 = mailboxToolTip ?? (mailboxToolTip = new ToolTip());
+            ToolTip toolTip = mailboxToolTip ?? (mailboxToolTip = new ToolTip());
             User user = new User();
 
             // No tooltip appears unless the clicked range is a key in positions. A null map, for
@@ -659,11 +659,11 @@ namespace MArcImportExport.BulkExport
             if (positions != null && positions.ContainsKey(selectedRange))
             {
                 user = positions[selectedRange];
-                toolTip1.AutomaticDelay = 150;
-                toolTip1.ReshowDelay = 5000;
-                toolTip1.ToolTipIcon = ToolTipIcon.Info;
-                toolTip1.ToolTipTitle = user.DisplayName;
-                toolTip1.SetToolTip(this.tbMailbox, user.Name);
+                toolTip.AutomaticDelay = 150;
+                toolTip.ReshowDelay = 5000;
+                toolTip.ToolTipIcon = ToolTipIcon.Info;
+                toolTip.ToolTipTitle = user.DisplayName;
+                toolTip.SetToolTip(this.tbMailbox, user.Name);
             }
         }
         #endregion

@@ -121,7 +121,7 @@ namespace MArcImportExport.BulkExport
         /// Skips the call once the control is disposed, and then returns null. Invoke blocks the
         /// worker until the UI thread has run the delegate.
         /// </summary>
-        private object Invoke2(Delegate method, params object[] args)
+        private object InvokeUnlessDisposed(Delegate method, params object[] args)
         {
             if (this.IsDisposed)
             {
@@ -135,7 +135,7 @@ namespace MArcImportExport.BulkExport
         #region Machine list
 
         /// <summary>
-        /// Runs on machineThread, so every control change goes through Invoke2.
+        /// Runs on machineThread, so every control change goes through InvokeUnlessDisposed.
         /// </summary>
         private void GetMachineNameList()
         {
@@ -168,17 +168,17 @@ namespace MArcImportExport.BulkExport
                 if (machineNames.Count > 0)
                 {
                     machineArgs[0] = machineNames;
-                    Invoke2(updateUI, new object[] { cmbMachineNames, machineArgs });
+                    InvokeUnlessDisposed(updateUI, new object[] { cmbMachineNames, machineArgs });
                     populateMNamesFlag = false;
                 }
                 else
                 {
                     object[] verifyArgs = new object[1];
                     verifyArgs[0] = "No machines found.";
-                    Invoke2(updateUI, new object[] { lblVerify, verifyArgs });
+                    InvokeUnlessDisposed(updateUI, new object[] { lblVerify, verifyArgs });
                     // machineArgs[0] is still null here, so the combo box is only emptied and its
                     // "Loading" text cleared.
-                    Invoke2(updateUI, new object[] { cmbMachineNames, machineArgs });
+                    InvokeUnlessDisposed(updateUI, new object[] { cmbMachineNames, machineArgs });
                 }
                 populateMNamesFlag = false;
             }
@@ -191,7 +191,7 @@ namespace MArcImportExport.BulkExport
                 messageArgs[1] = MArcImportExport.Properties.Resources.Caption_BET_MAInstallationSelect;
                 messageArgs[2] = MessageBoxButtons.OK;
                 messageArgs[3] = MessageBoxIcon.Hand;
-                Invoke2(updateUI, new object[] { "MessageBox", messageArgs });
+                InvokeUnlessDisposed(updateUI, new object[] { "MessageBox", messageArgs });
             }
         }
 

@@ -21,7 +21,7 @@ namespace MArcImportExport.BulkExport
         private List<SupportedOperator> operators;
 
         /// <summary>
-        /// Separate from _host, which is the one the load code uses.
+        /// The panel that holds this control; the page itself is advancedSearch.
         /// </summary>
         object host = null;
 
@@ -30,7 +30,7 @@ namespace MArcImportExport.BulkExport
         /// </summary>
         private const string CATEGORY = "Advanced_SearchControl";
 
-        private Advanced _host;
+        private Advanced advancedSearch;
 
         private List<MArcImportExport.MarcStore.Tag> allTags;
         #endregion
@@ -268,10 +268,10 @@ namespace MArcImportExport.BulkExport
                         if (Operator.Equals("=", StringComparison.InvariantCultureIgnoreCase))
                         {
                             Trace.WriteLine("IS EQUAL date condition selected", CATEGORY);
-                            DateTime temDate1 = new DateTime(tempdate.Year, tempdate.Month, tempdate.Day, 0, 0, 0);
-                            DateTime temDate2 = new DateTime(tempdate.Year, tempdate.Month, tempdate.Day, 23, 59, 59);
-                            rangeField.start = temDate1.Ticks;
-                            rangeField.end = temDate2.Ticks;
+                            DateTime dayStart = new DateTime(tempdate.Year, tempdate.Month, tempdate.Day, 0, 0, 0);
+                            DateTime dayEnd = new DateTime(tempdate.Year, tempdate.Month, tempdate.Day, 23, 59, 59);
+                            rangeField.start = dayStart.Ticks;
+                            rangeField.end = dayEnd.Ticks;
                         }
                         else if (Operator.Equals("<", StringComparison.InvariantCultureIgnoreCase))
                         {
@@ -287,9 +287,9 @@ namespace MArcImportExport.BulkExport
                         {
                             Trace.WriteLine("IS BEFORE date condition selected", CATEGORY);
                             DateTime temporary = tempdate.AddDays(-1);
-                            DateTime dateTime2 = new DateTime(temporary.Year, temporary.Month,
+                            DateTime dayBeforeEnd = new DateTime(temporary.Year, temporary.Month,
                                                               temporary.Day, 23, 59, 59);
-                            rangeField.end = dateTime2.Ticks;
+                            rangeField.end = dayBeforeEnd.Ticks;
                             rangeField.start = new DateTime(1980,1,1).Ticks;
                         }
                     }
@@ -389,7 +389,7 @@ namespace MArcImportExport.BulkExport
         public SearchControl(Advanced host, BulkExport exporter, Clauses clauses)
             : this (exporter, clauses)
         {
-            _host = host;
+            advancedSearch = host;
         }
 
         public SearchControl(BulkExport exporter, Clauses clauses)
@@ -429,7 +429,7 @@ namespace MArcImportExport.BulkExport
 
             // run time intensive operation now shifted to a background thread
             ThreadPool.QueueUserWorkItem(o => {
-                Invoke((MethodInvoker)(() => { if (_host != null) _host.UpdateLoadingStatusTo(true); }));
+                Invoke((MethodInvoker)(() => { if (advancedSearch != null) advancedSearch.UpdateLoadingStatusTo(true); }));
                 allTags = bulkExport.GetTags();
                 // Runs a selection change that arrived before the tags were loaded. The flag is
                 // read on the UI thread, which sets it, so a change made while the tags arrive is
@@ -529,7 +529,7 @@ namespace MArcImportExport.BulkExport
 
         private void ClauseTypeSelectionChanged()
         {
-            if (_host != null) _host.UpdateLoadingStatusTo(false);
+            if (advancedSearch != null) advancedSearch.UpdateLoadingStatusTo(false);
 
             if (cmbClauseType.SelectedItem == null) return;
             SupportedClause selectedClause = (SupportedClause)cmbClauseType.SelectedItem;

@@ -82,23 +82,23 @@ namespace MArcImportExport.BulkExport
             {
                 // Matched by name, ignoring case. A value matching no option leaves the buttons as
                 // they were. Any exception is logged and swallowed.
-                string chscell = parentWizard.Settings.BETSearchOption.ToString();
+                string savedOption = parentWizard.Settings.BETSearchOption.ToString();
 
-                if (!string.IsNullOrEmpty(chscell))
+                if (!string.IsNullOrEmpty(savedOption))
                 {
-                    if (string.Equals(chscell, Option.Simple.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                    if (string.Equals(savedOption, Option.Simple.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         rdbSimpleSearch.Checked = true;
                         rdbMailboxSearch.Checked = false;
                         rdbAdvSearch.Checked = false;
                     }
-                    else if (string.Equals(chscell, Option.Mailbox.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                    else if (string.Equals(savedOption, Option.Mailbox.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         rdbSimpleSearch.Checked = false;
                         rdbMailboxSearch.Checked = true;
                         rdbAdvSearch.Checked = false;
                     }
-                    else if (string.Equals(chscell, Option.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                    else if (string.Equals(savedOption, Option.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         rdbSimpleSearch.Checked = false;
                         rdbMailboxSearch.Checked = false;

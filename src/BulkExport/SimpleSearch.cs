@@ -89,31 +89,31 @@ namespace MArcImportExport.BulkExport
         {
             if (uiControl.GetType() == typeof(ComboBox))
             {
-                ComboBox obj = uiControl as ComboBox;
+                ComboBox comboBox = uiControl as ComboBox;
 
-                if (obj != null)
+                if (comboBox != null)
                 {
-                    obj.Items.Clear();
-                    obj.Items.AddRange(args);
-                    obj.Text = string.Empty;
+                    comboBox.Items.Clear();
+                    comboBox.Items.AddRange(args);
+                    comboBox.Text = string.Empty;
                 }
             }
             else if (uiControl.GetType() == typeof(Label))
             {
-                Label obj = uiControl as Label;
+                Label label = uiControl as Label;
 
-                if (obj != null)
+                if (label != null)
                 {
-                    obj.Text = args[0].ToString();
+                    label.Text = args[0].ToString();
                 }
             }
             else if (uiControl.GetType() == typeof(BulkExportMasterControl))
             {
-                BulkExportMasterControl obj = uiControl as BulkExportMasterControl;
+                BulkExportMasterControl masterControl = uiControl as BulkExportMasterControl;
 
-                if (obj != null)
+                if (masterControl != null)
                 {
-                    obj.OnWizardButtonChangeEvent(args[3], new WizardButtonChangeEventArgs(new WizardButtons((WizardButton)args[0], (WizardButton)args[1], (WizardButton)args[2])));
+                    masterControl.OnWizardButtonChangeEvent(args[3], new WizardButtonChangeEventArgs(new WizardButtons((WizardButton)args[0], (WizardButton)args[1], (WizardButton)args[2])));
                 }
             }
         }
@@ -122,7 +122,7 @@ namespace MArcImportExport.BulkExport
         /// Returns null instead of marshalling once the control is disposed, because Control.Invoke
         /// cannot run on a disposed control.
         /// </summary>
-        private object Invoke2(Delegate method, params Object[] args)
+        private object InvokeUnlessDisposed(Delegate method, params Object[] args)
         {
             if (IsDisposed == true)
             {
@@ -157,19 +157,19 @@ namespace MArcImportExport.BulkExport
                 throw new ArgumentException("dgvResults.Columns[\"" + ItemTypeColumnName + "\"]");
             }
             dgvResults.Columns[ItemTypeColumnName].Visible = false;
-            UserDetails obj = null;
+            UserDetails userDetails = null;
             if (dgvResults.Rows.Count != 0)
             {
                 // Replaces raw sender and recipient values with display names and keeps the extra
                 // text as a tooltip.
                 for (int i = 0; i < dgvResults.Rows.Count; i++)
                 {
-                    obj = this.bulkExport.GetDisplayName(dgvResults.Rows[i].Cells[Properties.Resources.BET_Sender].Value.ToString());
-                    this.dgvResults.Rows[i].Cells[Properties.Resources.BET_Sender].Value = obj.DisplayName;
-                    this.dgvResults.Rows[i].Cells[Properties.Resources.BET_Sender].ToolTipText = obj.AltText;
-                    obj = this.bulkExport.GetDisplayName(dgvResults.Rows[i].Cells[Properties.Resources.BET_Recipients].Value.ToString());
-                    this.dgvResults.Rows[i].Cells[Properties.Resources.BET_Recipients].Value = obj.DisplayName;
-                    this.dgvResults.Rows[i].Cells[Properties.Resources.BET_Recipients].ToolTipText = obj.AltText;
+                    userDetails = this.bulkExport.GetDisplayName(dgvResults.Rows[i].Cells[Properties.Resources.BET_Sender].Value.ToString());
+                    this.dgvResults.Rows[i].Cells[Properties.Resources.BET_Sender].Value = userDetails.DisplayName;
+                    this.dgvResults.Rows[i].Cells[Properties.Resources.BET_Sender].ToolTipText = userDetails.AltText;
+                    userDetails = this.bulkExport.GetDisplayName(dgvResults.Rows[i].Cells[Properties.Resources.BET_Recipients].Value.ToString());
+                    this.dgvResults.Rows[i].Cells[Properties.Resources.BET_Recipients].Value = userDetails.DisplayName;
+                    this.dgvResults.Rows[i].Cells[Properties.Resources.BET_Recipients].ToolTipText = userDetails.AltText;
                 }
             }
         }
@@ -314,26 +314,26 @@ namespace MArcImportExport.BulkExport
                 Guid queryIDGuid;
 
                 // Mailbox ids from RunWorkerAsync, or null for all mailboxes.
-                string[] users = e.Argument as string[];
+                string[] userIds = e.Argument as string[];
 
                 Trace.WriteLine("Connect to store to btain DB Ids", CATEGORY);
 
-                MarcStore.ConnectionName[] connectionName = this.bulkExport.GetArchiveStoresList();
+                MarcStore.ConnectionName[] archiveStores = this.bulkExport.GetArchiveStoresList();
 
-                List<string> strings = new List<string>();
+                List<string> databaseIds = new List<string>();
 
                 // Every archive store's database id is searched; the query is not narrowed to one
                 // store.
-                for (int i = 0; i < connectionName.Length; i++)
+                for (int i = 0; i < archiveStores.Length; i++)
                 {
-                    strings.Add(connectionName[i].DatabaseId);
+                    databaseIds.Add(archiveStores[i].DatabaseId);
                 }
 
-                searchOptions.DBIds = strings.ToArray();
-                Trace.WriteLine(string.Format("Added {0} dbs to search options", strings.Count), CATEGORY);
+                searchOptions.DBIds = databaseIds.ToArray();
+                Trace.WriteLine(string.Format("Added {0} dbs to search options", databaseIds.Count), CATEGORY);
 
                 Trace.WriteLine("Starting search..", CATEGORY);
-                this.bulkExport.Find(searchOptions, users, this.cultureName, out queryIDGuid, false);
+                this.bulkExport.Find(searchOptions, userIds, this.cultureName, out queryIDGuid, false);
                 this.bulkExport.PopulateResultsDataTable();
                 Trace.WriteLine("Populated results data table", CATEGORY);
 
@@ -585,18 +585,18 @@ namespace MArcImportExport.BulkExport
         private void ShowDisplayNameToolTip(TextBoxRange selectedRange)
         {
             // One tooltip serves every click, so each click replaces the text it shows.
-            ToolTip t = this.mailboxToolTip ?? (this.mailboxToolTip = new ToolTip());
+            ToolTip toolTip = this.mailboxToolTip ?? (this.mailboxToolTip = new ToolTip());
             User user = new User();
             
             if (positions.ContainsKey(selectedRange))
             {
                 user = positions[selectedRange];
 
-                t.AutomaticDelay = 150;
-                t.ReshowDelay = 5000;
-                t.ToolTipIcon = ToolTipIcon.Info;
-                t.ToolTipTitle = user.DisplayName;
-                t.SetToolTip(this.txtMailbox, user.Name);
+                toolTip.AutomaticDelay = 150;
+                toolTip.ReshowDelay = 5000;
+                toolTip.ToolTipIcon = ToolTipIcon.Info;
+                toolTip.ToolTipTitle = user.DisplayName;
+                toolTip.SetToolTip(this.txtMailbox, user.Name);
             }
         }
 
