@@ -91,7 +91,7 @@ namespace MArcImportExport.ExchangeImport
               cmbExchangeVersion.SelectedIndexChanged += this.cmbExchangeVersion_SelectedIndexChanged;
               // The handler is attached before the default index is set, so selecting the second
               // entry configures the controls for that version.
-              cmbExchangeVersion.SelectedIndex = 1;
+              cmbExchangeVersion.SelectedIndex = (int)ExchangeVersionType.Exch2007SP1Or2010;
           }
       }
 
@@ -102,19 +102,19 @@ namespace MArcImportExport.ExchangeImport
           // Cancel states and args[3] is the sender.
           if (uiControl.GetType() == typeof(Label))
           {
-              Label uicontrol = uiControl as Label;
-              if (uicontrol != null)
+              Label label = uiControl as Label;
+              if (label != null)
               {
-                  uicontrol.Text = args[0].ToString();
+                  label.Text = args[0].ToString();
               }
           }
 
           if (uiControl.GetType() == typeof(ExchangeImportMasterControl))
           {
-              ExchangeImportMasterControl uicontrol = uiControl as ExchangeImportMasterControl;
-              if (uicontrol != null)
+              ExchangeImportMasterControl wizard = uiControl as ExchangeImportMasterControl;
+              if (wizard != null)
               {
-                  uicontrol.OnWizardButtonChangeEvent(args[3], new WizardButtonChangeEventArgs(new WizardButtons((WizardButton)args[0], (WizardButton)args[1], (WizardButton)args[2])));
+                  wizard.OnWizardButtonChangeEvent(args[3], new WizardButtonChangeEventArgs(new WizardButtons((WizardButton)args[0], (WizardButton)args[1], (WizardButton)args[2])));
               }
           }
       }
@@ -123,7 +123,7 @@ namespace MArcImportExport.ExchangeImport
       /// Skips the update once the control is disposed, so a verification thread finishing after
       /// the page closes does not marshal onto a dead control.
       /// </summary>
-      private object Invoke2(Delegate method, params object[] args)
+      private object InvokeUnlessDisposed(Delegate method, params object[] args)
       {
           if (IsDisposed)
           {
@@ -144,18 +144,18 @@ namespace MArcImportExport.ExchangeImport
       {
          // The Object[] is spread into Invoke's arguments: the control becomes the element and the
          // inner array becomes args.
-         Invoke2(updateUI, new Object[] { lblVerify, new[] {MArcImportExport.Properties.Resources.Verifying} });
+         InvokeUnlessDisposed(updateUI, new Object[] { lblVerify, new[] {MArcImportExport.Properties.Resources.Verifying} });
 
          if (ADHelper.VerifyCredentials(txtUsername.Text, txtPassword.Text))
          {
-             Invoke2(updateUI, new Object[] {lblVerify, new[] {MArcImportExport.Properties.Resources.OK}});
+             InvokeUnlessDisposed(updateUI, new Object[] {lblVerify, new[] {MArcImportExport.Properties.Resources.OK}});
             // The result of the check alone decides whether Next is enabled for credential logins.
-            Invoke2(updateUI, new Object[] { parentWizard, new Object[] { WizardButton.BackDisabled, WizardButton.NextEnabled, WizardButton.CancelEnabled, this } });
+            InvokeUnlessDisposed(updateUI, new Object[] { parentWizard, new Object[] { WizardButton.BackDisabled, WizardButton.NextEnabled, WizardButton.CancelEnabled, this } });
          }
          else
          {
-             Invoke2(updateUI, new Object[] {lblVerify, new[] {MArcImportExport.Properties.Resources.Failed}});
-            Invoke2(updateUI, new Object[] { parentWizard, new Object[] { WizardButton.BackDisabled, WizardButton.NextDisabled, WizardButton.CancelEnabled, this } });
+             InvokeUnlessDisposed(updateUI, new Object[] {lblVerify, new[] {MArcImportExport.Properties.Resources.Failed}});
+            InvokeUnlessDisposed(updateUI, new Object[] { parentWizard, new Object[] { WizardButton.BackDisabled, WizardButton.NextDisabled, WizardButton.CancelEnabled, this } });
          }
       }
 
@@ -271,8 +271,7 @@ namespace MArcImportExport.ExchangeImport
            // SelectedValue is the dictionary key, e.g. "3" becomes ExchOnline. It returns NA
            // before the data source is bound, and then neither SetFormControls nor the protocol
            // label changes anything.
-           var retVal = (cmb.SelectedValue == null) ? ExchangeVersionType.NA : (ExchangeVersionType)(int.Parse(cmb.SelectedValue.ToString()));
-           return retVal;
+           return (cmb.SelectedValue == null) ? ExchangeVersionType.NA : (ExchangeVersionType)int.Parse(cmb.SelectedValue.ToString());
        }
 
       private ExchangeVersionType GetSelectedVersion()
@@ -309,8 +308,7 @@ namespace MArcImportExport.ExchangeImport
       /// </summary>
       internal void rdb_CheckedChanged(object sender, EventArgs e)
        {
-           ExchangeVersionType selectedExVersionType = GetSelectedVersion();
-          SetFormControls(selectedExVersionType);
+          SetFormControls(GetSelectedVersion());
       }
       
       private void SetFormControls(ExchangeVersionType verType)
@@ -378,11 +376,11 @@ namespace MArcImportExport.ExchangeImport
           }
           else if (rdbCred.Checked)
           {
-              SetFormControlsExch2007SPOr2010Cred();
+              SetFormControlsExch2007SP1Or2010Cred();
           }
       }
 
-      private void SetFormControlsExch2007SPOr2010Cred()
+      private void SetFormControlsExch2007SP1Or2010Cred()
       {
           txtServer.Text = string.Empty;
           txtServer.Enabled = false;
@@ -532,13 +530,13 @@ namespace MArcImportExport.ExchangeImport
              {
                  if (parentWizard.Settings.ExchangeConnect2003Server)
                  {
-                     // The indexes equal the enum values: 0 is 2003/2007 and 2 is 2013. When no
-                     // flag is set, the 2007 SP1/2010 entry is chosen.
-                     cmbExchangeVersion.SelectedIndex = 0;
+                     // The indexes equal the enum values. When no flag is set, the 2007 SP1/2010
+                     // entry is chosen.
+                     cmbExchangeVersion.SelectedIndex = (int)ExchangeVersionType.Exch2003Or2007;
                  }
                  else if (parentWizard.Settings.ExchangeConnect2013Server)
                  {
-                     cmbExchangeVersion.SelectedIndex = 2;
+                     cmbExchangeVersion.SelectedIndex = (int)ExchangeVersionType.Exch2013;
                  }
                  else if (parentWizard.Settings.ExchangeConnectOnline)
                  {
@@ -546,7 +544,7 @@ namespace MArcImportExport.ExchangeImport
                  }
                  else
                  {
-                     cmbExchangeVersion.SelectedIndex =  1;
+                     cmbExchangeVersion.SelectedIndex = (int)ExchangeVersionType.Exch2007SP1Or2010;
                  }
              }
             rdbCurrentUser.Checked = parentWizard.Settings.ExchangeConnectAsCurrent;
@@ -613,10 +611,10 @@ namespace MArcImportExport.ExchangeImport
 
        private bool CheckMAPIInstalled()
        {
-           bool isInstalled = ExchPstExport.Util.IsMAPIInstalled();
-           bool isOutlookInstall = ExchPstExport.Util.IsOutlookInstalled();
+           bool isMapiInstalled = ExchPstExport.Util.IsMAPIInstalled();
+           bool isOutlookInstalled = ExchPstExport.Util.IsOutlookInstalled();
            // Either MAPI or an Outlook installation is enough for the current-user option.
-           if (isInstalled || isOutlookInstall){
+           if (isMapiInstalled || isOutlookInstalled){
                ExportDebugOut.Debug("MAPI Available");
                return true;
            }
