@@ -10,7 +10,7 @@ namespace MArcImportExport.ExchangeImport
     /// </summary>
     public class DSCredentials : Form
     {
-        private readonly TextBox txtMailbox = new TextBox();
+        private readonly TextBox txtUserName = new TextBox();
         private readonly TextBox txtPassword = new TextBox();
         private readonly Button btnOK = new Button();
 
@@ -23,10 +23,10 @@ namespace MArcImportExport.ExchangeImport
             ClientSize = new Size(360, 125);
             AddLabel(Resources.DSCredentials_User, 18);
             AddLabel(Resources.DSCredentials_Password, 50);
-            txtMailbox.SetBounds(120, 15, 225, 20);
+            txtUserName.SetBounds(120, 15, 225, 20);
             txtPassword.SetBounds(120, 47, 225, 20);
             txtPassword.UseSystemPasswordChar = true;
-            txtMailbox.TextChanged += Event_Text_Changed;
+            txtUserName.TextChanged += Event_Text_Changed;
             txtPassword.TextChanged += Event_Text_Changed;
             btnOK.Text = Resources.OK;
             btnOK.DialogResult = DialogResult.OK;
@@ -36,14 +36,14 @@ namespace MArcImportExport.ExchangeImport
             btnCancel.Text = Resources.Button_Cancel;
             btnCancel.DialogResult = DialogResult.Cancel;
             btnCancel.SetBounds(270, 88, 75, 25);
-            Controls.AddRange(new Control[] { txtMailbox, txtPassword, btnOK, btnCancel });
+            Controls.AddRange(new Control[] { txtUserName, txtPassword, btnOK, btnCancel });
             AcceptButton = btnOK;
             CancelButton = btnCancel;
         }
 
-        public string MailboxName
+        public string UserName
         {
-            get { return txtMailbox.Text.Trim(); }
+            get { return txtUserName.Text.Trim(); }
         }
 
         public string Password
@@ -61,7 +61,7 @@ namespace MArcImportExport.ExchangeImport
 
         private void Event_Text_Changed(object sender, EventArgs e)
         {
-            btnOK.Enabled = MailboxName.Length > 0 && Password.Length > 0;
+            btnOK.Enabled = UserName.Length > 0 && Password.Length > 0;
         }
     }
 }

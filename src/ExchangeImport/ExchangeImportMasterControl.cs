@@ -174,12 +174,11 @@ namespace MArcImportExport.ExchangeImport
                             // We need to grab credentials to identify this request
                             using (DSCredentials credentialsDialog = new DSCredentials())
                             {
-                                DialogResult result = credentialsDialog.ShowDialog();
                                 // On any other result pageNumber is unchanged, so SetPage re-shows
                                 // page 0.
-                                if (result == DialogResult.OK) // only when OK clicked
+                                if (credentialsDialog.ShowDialog() == DialogResult.OK)
                                 {
-                                    mailboxSelection.usernameDS = credentialsDialog.MailboxName;
+                                    mailboxSelection.usernameDS = credentialsDialog.UserName;
                                     mailboxSelection.passwordDS = credentialsDialog.Password;
 
                                     pageNumber = 1;

@@ -151,14 +151,14 @@ namespace MArcImportExport.ExchangeImport
         }
         #endregion
 
-        public static bool GetDALs(MailboxSelection ms)
+        public static bool GetDALs(MailboxSelection selection)
         {
-            GetAllMailboxes gam = new GetAllMailboxes();
-            gam.mailboxSelection = ms;
-            DialogResult result = gam.ShowDialog();
-            gam.Dispose();
+            GetAllMailboxes dialog = new GetAllMailboxes();
+            dialog.mailboxSelection = selection;
+            DialogResult result = dialog.ShowDialog();
+            dialog.Dispose();
             // No mailbox listed counts as failure, whatever the dialog result.
-            if (gam.mailboxSelection.TreeViewCount <= 0)
+            if (dialog.mailboxSelection.TreeViewCount <= 0)
                 return false;
             else if (result == DialogResult.OK)
                 return true;

@@ -82,11 +82,11 @@ namespace MArcImportExport.ExchangeImport
             if ((txtAddress.Text.IndexOf(';') > 0) ||
                 (txtAddress.Text.IndexOf(',') > 0))
             {
-                string[] arrayString = txtAddress.Text.Split(new char[] { ';', ',' },
+                string[] enteredAddresses = txtAddress.Text.Split(new char[] { ';', ',' },
                     StringSplitOptions.RemoveEmptyEntries);
 
-                List<ExchangeData> eed = new List<ExchangeData>();
-                foreach (string address in arrayString)
+                List<ExchangeData> exchDataList = new List<ExchangeData>();
+                foreach (string address in enteredAddresses)
                 {
                     ExportDebugOut.Debug("SelectMailbox..." + address);
                     ExchangeData exchData = null;
@@ -104,11 +104,11 @@ namespace MArcImportExport.ExchangeImport
 
                     // An unresolved address adds a null entry here. LoadMailbox skips null
                     // entries.
-                    eed.Add(exchData);
+                    exchDataList.Add(exchData);
                 }
 
-                exchDataArray = eed.ToArray();
-                eed.Clear();
+                exchDataArray = exchDataList.ToArray();
+                exchDataList.Clear();
             }
             else
             {
@@ -305,7 +305,7 @@ namespace MArcImportExport.ExchangeImport
             bool pubFolders = connect.chkPublicFolders.Checked;
             string userName = connect.txtUsername.Text;
             string password = connect.txtPassword.Text;
-            string serverURl = connect.txtServerURL.Text;
+            string serverUrl = connect.txtServerURL.Text;
 
             // The format strings must match exactly. Any other value leaves dal and tree null, and
             // LoadMailbox then adds nothing.
@@ -331,14 +331,14 @@ namespace MArcImportExport.ExchangeImport
                 try
                 {
                     ExportDebugOut.Debug("WebDAV Selected");
-                    dal = ExecuteDALFunction.CreateExchangeWebDAVDal(userName, password, exchData.email, exchData.userGuid, serverURl, exchData.mailNickname, false, pubFolders);
+                    dal = ExecuteDALFunction.CreateExchangeWebDAVDal(userName, password, exchData.email, exchData.userGuid, serverUrl, exchData.mailNickname, false, pubFolders);
                     tree = dal.GetFolders();
                     ExportDebugOut.Debug("WebDAV...OK");
                 }
                 catch (Exception)
                 {
                     ExportDebugOut.Debug("WebDAV Selected - Try 2");
-                    dal = ExecuteDALFunction.CreateExchangeWebDAVDal(userName, password, exchData.email, exchData.userGuid, serverURl, exchData.mailNickname, true, pubFolders);
+                    dal = ExecuteDALFunction.CreateExchangeWebDAVDal(userName, password, exchData.email, exchData.userGuid, serverUrl, exchData.mailNickname, true, pubFolders);
                     tree = dal.GetFolders();
                     ExportDebugOut.Debug("WebDAV...OK");
                 }
@@ -353,7 +353,7 @@ namespace MArcImportExport.ExchangeImport
             else if (connect.connectformat == "ewsOnline")
             {
                 ExportDebugOut.Debug("EWS Online Selected");
-                dal = ExecuteDALFunction.CreateExchangeEWSDal(userName, password, exchData.email, exchData.userGuid, pubFolders, serverURl);
+                dal = ExecuteDALFunction.CreateExchangeEWSDal(userName, password, exchData.email, exchData.userGuid, pubFolders, serverUrl);
                 tree = dal.GetFolders();
                 ExportDebugOut.Debug("EWS...OK");
             }
@@ -447,34 +447,34 @@ namespace MArcImportExport.ExchangeImport
                     return;
                 }
 
-                //try to ready config cultureInfo
-                string cultureInfo = FrmImportExport.CULTURE;
+                //try to read the language code from the config
+                string languageCode = FrmImportExport.CULTURE;
 
                 // A configured culture such as "de-DE" becomes "de". A registry language is used
                 // as read. With neither, the help opens in "en".
-                if (string.IsNullOrEmpty(cultureInfo))
+                if (string.IsNullOrEmpty(languageCode))
                 {
                     //try to detect language from Registry: .. [HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\LANDETRO\MAR12\Config]
                     string language = Utilities.GetRegistryData(Microsoft.Win32.RegistryHive.LocalMachine, @"Software\LANDETRO\MAR12\Config", "Language");
                     if (!string.IsNullOrEmpty(language))
                     {
-                        cultureInfo = language;
+                        languageCode = language;
                     }
                 }
-                else if (cultureInfo.IndexOf('-') > 0)
+                else if (languageCode.IndexOf('-') > 0)
                 {
-                    cultureInfo = cultureInfo.Substring(0, cultureInfo.IndexOf('-'));
+                    languageCode = languageCode.Substring(0, languageCode.IndexOf('-'));
                 }
 
-                if (string.IsNullOrEmpty(cultureInfo))
-                    cultureInfo = "en";
+                if (string.IsNullOrEmpty(languageCode))
+                    languageCode = "en";
 
                 string sURLTemplate = Properties.Settings.Default.OnlineHelpURL;
                 if (sURLTemplate.Length > 0)
                 {
                     // For example, the template's {language} becomes "de" and {section} becomes
                     // the help ID.
-                    System.Diagnostics.Process.Start(sURLTemplate.Replace("{language}", cultureInfo).Replace("{section}", HelpID));
+                    System.Diagnostics.Process.Start(sURLTemplate.Replace("{language}", languageCode).Replace("{section}", HelpID));
                 }
                 else
                 {
@@ -544,41 +544,41 @@ namespace MArcImportExport.ExchangeImport
             // disabled. Only the roots' descendants are visited, never the roots themselves.
             if (!cbCalendarItems.Checked)
             {
-                foreach (TreeNode tn in treeView1.Nodes)
+                foreach (TreeNode rootNode in treeView1.Nodes)
                 {
-                    foreach (TreeNode t in tn.Nodes)
+                    foreach (TreeNode childNode in rootNode.Nodes)
                     {
                         // Every node's Tag must hold an ExchPstExport.Tree, or the cast throws
                         // InvalidCastException.
-                        ExchPstExport.Tree nodeTree = (ExchPstExport.Tree)t.Tag;
+                        ExchPstExport.Tree nodeTree = (ExchPstExport.Tree)childNode.Tag;
                         // Nodes whose ID starts with "C_" are the ones this toggle grays or
                         // restores.
                         if (nodeTree.ID.StartsWith("C_"))
-                            t.ForeColor = Color.Gray;
+                            childNode.ForeColor = Color.Gray;
                         if (nodeTree.nodes.Count > 0)
                         {
-                            TraverseFullList(t, Color.Gray);
+                            TraverseFullList(childNode, Color.Gray);
                         }
                     }
                 }
             }
             else
             {
-                foreach (TreeNode tn in treeView1.Nodes)
+                foreach (TreeNode rootNode in treeView1.Nodes)
                 {
-                    foreach (TreeNode t in tn.Nodes)
+                    foreach (TreeNode childNode in rootNode.Nodes)
                     {
-                        ExchPstExport.Tree nodeTree = (ExchPstExport.Tree)t.Tag;
+                        ExchPstExport.Tree nodeTree = (ExchPstExport.Tree)childNode.Tag;
                         if (nodeTree.ID.StartsWith("C_"))
                         {
                             // The color must turn black before Checked is set, since BeforeCheck
                             // cancels changes on gray nodes.
-                            t.ForeColor = Color.Black;
-                            t.Checked = true;
+                            childNode.ForeColor = Color.Black;
+                            childNode.Checked = true;
                         }
                         if (nodeTree.nodes.Count > 0)
                         {
-                            TraverseFullList(t, Color.Black);
+                            TraverseFullList(childNode, Color.Black);
                         }
                     }
                 }
