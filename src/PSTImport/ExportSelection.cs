@@ -24,12 +24,11 @@ namespace MArcImportExport.PSTImport
         public void GetCheckedNodes(out List<Tree> tags)
         {
             // SetTreeView must be called first. Results follow the order of the top-level nodes.
-            var tempTags = new List<Tree>();
+            tags = new List<Tree>();
             foreach (TreeNode treeNode in treeView.Nodes)
             {
-                Util.GetCheckedTreeNodes(treeNode, ref tempTags);
+                Util.GetCheckedTreeNodes(treeNode, ref tags);
             }
-            tags = tempTags;
         }
 
         /// <summary>

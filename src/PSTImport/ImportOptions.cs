@@ -147,7 +147,7 @@ namespace MArcImportExport.PSTImport
 			ExportDebugOut.Debug("Select Owner...");
             Form form = Util._getMainForm(this.Parent);
             ExchangeData exchangeData = null;
-            ExchangeData[] list = null;
+            ExchangeData[] list;
             ExchPstExport.ExecuteDALFunction.AddMailbox(form, out list);
             if (list != null && list.Length > 0)
             {
@@ -187,7 +187,7 @@ namespace MArcImportExport.PSTImport
                 }
                 if (!valid)
                 {
-                    Trace.WriteLine(string.Format("ValidateControl: txtOwner is not validated: '{0}'", (strOwner)), CAT);
+                    Trace.WriteLine(string.Format("ValidateControl: txtOwner is not validated: '{0}'", strOwner), CAT);
                 }
             }
             string strImportPath = this.txtPath.Text.Trim();
@@ -203,20 +203,20 @@ namespace MArcImportExport.PSTImport
 				}
 				if (!valid)
                 {
-				    Trace.WriteLine(string.Format("ValidateControl: rbtnImportPath is not validated: '{0}'", (strImportPath)), CAT);
+				    Trace.WriteLine(string.Format("ValidateControl: rbtnImportPath is not validated: '{0}'", strImportPath), CAT);
 				}
 			}
 			if (!ValidateDate())
 			{
 				valid = false;
-                Trace.WriteLine(string.Format("ValidateControl: Date range is not valid"), CAT);
+                Trace.WriteLine("ValidateControl: Date range is not valid", CAT);
 			}
 			// Directory resolution runs only once every other check has passed, so a bad path or
 			// date range never triggers a lookup. A successful lookup replaces txtOwner.Tag with
 			// the resolved address.
 			if (valid && !this.IsLANDETRODirectory)
 			{
-                Trace.WriteLine(string.Format("ValidateControl: AD is detected"), CAT);
+                Trace.WriteLine("ValidateControl: AD is detected", CAT);
                 if (!this.skipOwner)
                 {
                     if (!(this.txtOwner.Text.Length > 5)) {
@@ -237,7 +237,7 @@ namespace MArcImportExport.PSTImport
                         }
                         if (!valid)
                         {
-                            Trace.WriteLine(string.Format("ValidateControl: Address resolved is: '{0}' ", (ldapAddress)), CAT);
+                            Trace.WriteLine(string.Format("ValidateControl: Address resolved is: '{0}' ", ldapAddress), CAT);
                         }
                     }
                 }
@@ -474,7 +474,7 @@ namespace MArcImportExport.PSTImport
                 bool result = false;
                 if (this.cbLANDETRODirectory != null)
                 {
-                    result = this.cbLANDETRODirectory.Checked ? true : false;
+                    result = this.cbLANDETRODirectory.Checked;
                 }
                 return result;
             }//get

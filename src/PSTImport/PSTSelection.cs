@@ -96,7 +96,7 @@ namespace MArcImportExport.PSTImport
         /// <returns></returns>
         public Boolean NodesAvailable()
         {
-            return (treeViewPST.Nodes.Count > 0) ? true : false;
+            return treeViewPST.Nodes.Count > 0;
         }
 
         /// <summary>

@@ -68,12 +68,9 @@ namespace MArcImportExport.PSTImport
         /// <summary>
         /// Gets the enabled folder from the tag of each tree item, only the enabled folders will be enumerated for export.
         /// </summary>
-        /// <param name="o"></param>
-        private void StartProcess(object o)
+        /// <param name="mapiTrees"></param>
+        private void StartProcess(List<Tree> mapiTrees)
         {
-            // The only caller passes the List<Tree> built in StartProgress.
-            List<Tree> mapiTrees = (List<Tree>)o;
-
             ExportDebugOut.Debug("StartProcessing...");
             System.Windows.Forms.Form mainForm = ExchPstExport.Util._getMainForm(this.Parent);
 
@@ -113,11 +110,11 @@ namespace MArcImportExport.PSTImport
             Boolean skipOwnership = !options.SkipOwner;
 
             // Other ExportSelection types leave ExportCalendarItems at its default.
-            if ((object)exportSelection is MArcImportExport.ExchangeImport.MailboxSelection)
+            if (exportSelection is MArcImportExport.ExchangeImport.MailboxSelection)
             {
                 processEmails.ExportCalendarItems = ((MArcImportExport.ExchangeImport.MailboxSelection)exportSelection).ExportCalendarItems;
             }
-            else if ((object)exportSelection is PSTSelection)
+            else if (exportSelection is PSTSelection)
             {
                 processEmails.ExportCalendarItems = ((PSTSelection)exportSelection).chkExportCalItems.Checked;
             }
