@@ -51,13 +51,13 @@ namespace MArcImportExport.PSTImport
                     System.Windows.Forms.MessageBox.Show(this, Properties.Resources.Error_PSTInUse, Properties.Resources.Caption_PSTFileSelection, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                EEWizDAL DAL = null;
+                EEWizDAL dal = null;
                 try
                 {
 
-                    DAL = ExecuteDALFunction.CreatePSTMAPIDal(pstIdentifier);
+                    dal = ExecuteDALFunction.CreatePSTMAPIDal(pstIdentifier);
                     ExportDebugOut.Debug("Traverse Folders in PST...");
-                    Tree root = DAL.GetFolders();
+                    Tree root = dal.GetFolders();
                     TreeNode parent;
                     // BuildTree gets true when calendar items are excluded.
                     if (chkExportCalItems.Checked)
@@ -71,7 +71,7 @@ namespace MArcImportExport.PSTImport
                     Util._traverseAndCheck(parent);
                     // btnRemove looks the DAL up by the top node's Tag, so that Tag has to be this
                     // root object.
-                    dals.Add(root, DAL);
+                    dals.Add(root, dal);
 
                     ExportDebugOut.Debug("Traverse Folders.");
 
@@ -82,8 +82,8 @@ namespace MArcImportExport.PSTImport
                 {
                     // Any failure while reading the file surfaces as this ApplicationException,
                     // once a DAL that was created is uninitialised. The inner exception is not kept.
-                    if (DAL != null)
-                        DAL.UnInit();
+                    if (dal != null)
+                        dal.UnInit();
                     throw new ApplicationException("PST Cannot be Read - Is Outlook Installed?");
                 }
             }
@@ -127,14 +127,14 @@ namespace MArcImportExport.PSTImport
             if (treeViewPST.SelectedNode != null)
             {
                 ExportDebugOut.Debug("Remove PST");
-                TreeNode n = treeViewPST.SelectedNode;
-                if (n.Level == 0)
+                TreeNode node = treeViewPST.SelectedNode;
+                if (node.Level == 0)
                 {
-                    Tree t = (Tree)n.Tag;
+                    Tree root = (Tree)node.Tag;
                     // The DAL is uninitialised before its entry and node are dropped.
-                    dals[t].UnInit();
-                    dals.Remove(t);
-                    treeViewPST.Nodes.Remove(n);
+                    dals[root].UnInit();
+                    dals.Remove(root);
+                    treeViewPST.Nodes.Remove(node);
                     GC.Collect();
                     ExportDebugOut.Debug("Remove PST...OK");
                 }
@@ -172,17 +172,17 @@ namespace MArcImportExport.PSTImport
         /// <param name="node"></param>
         private void ManageTreeChecked(TreeNode node)
         {
-            foreach (TreeNode n in node.Nodes)
+            foreach (TreeNode child in node.Nodes)
             {
                 // Unchecking sets each child directly. Each change raises AfterCheck again, so
                 // with Ctrl still held it descends further.
                 if (node.Checked)
                 {
-                    ExchPstExport.Util._traverseAndCheck(n);
+                    ExchPstExport.Util._traverseAndCheck(child);
                 }
                 else
                 {
-                    n.Checked = node.Checked;
+                    child.Checked = node.Checked;
                 }
             }
         }
@@ -191,42 +191,42 @@ namespace MArcImportExport.PSTImport
         {
             if (!chkExportCalItems.Checked)
             {
-                foreach (TreeNode r in treeViewPST.Nodes)
+                foreach (TreeNode fileNode in treeViewPST.Nodes)
                 {
-                    foreach (TreeNode n in r.Nodes)
+                    foreach (TreeNode node in fileNode.Nodes)
                     {
-                        Tree nd = (Tree)n.Tag;
+                        Tree folder = (Tree)node.Tag;
                         // Folders whose ID starts with "C_" are greyed. BeforeCheck and
                         // BeforeSelect then refuse to check or select them. Top nodes are not
                         // examined.
-                        if (nd.ID.StartsWith("C_"))
+                        if (folder.ID.StartsWith("C_"))
                         {
-                            n.ForeColor = Color.Gray;
+                            node.ForeColor = Color.Gray;
                         }
-                        if (nd.nodes.Count > 0)
+                        if (folder.nodes.Count > 0)
                         {
-                            TraverseFullList(n, Color.Gray);
+                            TraverseFullList(node, Color.Gray);
                         }
                     }
                 }
             }
             else
             {
-                foreach (TreeNode r in treeViewPST.Nodes)
+                foreach (TreeNode fileNode in treeViewPST.Nodes)
                 {
-                    foreach (TreeNode n in r.Nodes)
+                    foreach (TreeNode node in fileNode.Nodes)
                     {
-                        Tree nd = (Tree)n.Tag;
-                        if (nd.ID.StartsWith("C_"))
+                        Tree folder = (Tree)node.Tag;
+                        if (folder.ID.StartsWith("C_"))
                         {
-                            n.ForeColor = Color.Black;
+                            node.ForeColor = Color.Black;
                             // Re-enabled calendar folders are checked again. This happens only
                             // when the option is turned on.
-                            n.Checked = true;
+                            node.Checked = true;
                         }
-                        if (nd.nodes.Count > 0)
+                        if (folder.nodes.Count > 0)
                         {
-                            TraverseFullList(n, Color.Black);
+                            TraverseFullList(node, Color.Black);
                         }
                     }
                 }
@@ -236,21 +236,21 @@ namespace MArcImportExport.PSTImport
         /// Alters the color of the mailbox folders depending on if the user has selected to exclude calendar items
         /// </summary>
         /// <param name="item"></param>
-        /// <param name="col"></param>
-        private void TraverseFullList(TreeNode item, Color col)
+        /// <param name="color"></param>
+        private void TraverseFullList(TreeNode item, Color color)
         {
-            foreach (TreeNode n in item.Nodes)
+            foreach (TreeNode node in item.Nodes)
             {
-                Tree nd = (Tree)n.Tag;
-                if (nd.ID.StartsWith("C_"))
+                Tree folder = (Tree)node.Tag;
+                if (folder.ID.StartsWith("C_"))
                 {
-                    n.ForeColor = col;
-                    if (col == Color.Black)
-                        n.Checked = true;
+                    node.ForeColor = color;
+                    if (color == Color.Black)
+                        node.Checked = true;
                 }
-                if (nd.nodes.Count > 0)
+                if (folder.nodes.Count > 0)
                 {
-                    TraverseFullList(n, col);
+                    TraverseFullList(node, color);
                 }
 
             }

@@ -163,7 +163,7 @@ namespace MArcImportExport.PSTImport
             }
 
         }
-        private void UpdateProcessStartFolder(Tree otag)
+        private void UpdateProcessStartFolder(Tree folder)
         {
             // ProgressBar throws when Value goes past Maximum. Folder starts across several DALs
             // could otherwise overrun the bar.
@@ -171,9 +171,9 @@ namespace MArcImportExport.PSTImport
                 progressBar1.Value++;
             progressBar2.Minimum = 0;
             // The inner bar is rescaled for each folder to that folder's item count.
-            progressBar2.Maximum = otag.Count;
+            progressBar2.Maximum = folder.Count;
             progressBar2.Value = 0;
-            lbProcFolder.Text = String.Format(Properties.Resources.ProcessingFolder, otag.Name);
+            lbProcFolder.Text = String.Format(Properties.Resources.ProcessingFolder, folder.Name);
         }
 
         private void UpdateProcessStopMessage(string msg)
@@ -218,8 +218,8 @@ namespace MArcImportExport.PSTImport
             }
         }
         #region Cross-Thread Updates
-        private delegate void UpdateProgressEmail2Delegate(string subject);
-        UpdateProgressEmail2Delegate _updateSubject = null;
+        private delegate void UpdateProgressEmailOnUIThreadDelegate(string subject);
+        UpdateProgressEmailOnUIThreadDelegate _updateSubject = null;
 
         /// <summary>
         /// Updates the UI with the latest subject on the email being processed
@@ -229,33 +229,33 @@ namespace MArcImportExport.PSTImport
         {
             // The delegate is created once and reused for every message.
             if (_updateSubject == null)
-                _updateSubject = new UpdateProgressEmail2Delegate(UpdateProgressEmail2);
+                _updateSubject = new UpdateProgressEmailOnUIThreadDelegate(UpdateProgressEmailOnUIThread);
 
             // Invoke is synchronous, so the processing thread waits until the labels are updated.
             Invoke(_updateSubject, subject);
         }
 
-        private void UpdateProgressEmail2(string subject)
+        private void UpdateProgressEmailOnUIThread(string subject)
         {
             // An empty subject keeps the previous subject on screen.
             if (subject != null && subject.Length > 0)
             { lbSubject.Text = subject; }
-            Status spu = processEmails.status_counter;
+            Status status = processEmails.status_counter;
             // A count above the bar's Maximum is ignored instead of assigned, which would throw.
-            if (spu.FolderProgress <= progressBar2.Maximum)
-                progressBar2.Value = spu.FolderProgress;
-            UpdateStatistics(spu);
+            if (status.FolderProgress <= progressBar2.Maximum)
+                progressBar2.Value = status.FolderProgress;
+            UpdateStatistics(status);
         }
 
         /// <summary>
         /// Updates the Statistics of Skipped and Exported Emails during the export process.
         /// </summary>
-        /// <param name="s"></param>
-        private void UpdateStatistics(Status s)
+        /// <param name="status"></param>
+        private void UpdateStatistics(Status status)
         {
-            lbExported.Text = s.Processed.ToString();
-            lbSkipped.Text = s.Skipped.ToString();
-            lbFailed.Text = s.Failed.ToString();
+            lbExported.Text = status.Processed.ToString();
+            lbSkipped.Text = status.Skipped.ToString();
+            lbFailed.Text = status.Failed.ToString();
         }
 
         private void btnViewFiles_Click(object sender, EventArgs e)
